@@ -119,21 +119,21 @@ public class Condition : MonoBehaviour
 				case eConditionType.kEnergy: lAmount = (int)mShipControlScript.GetEnergy(); break;
 				case eConditionType.kTDrone: lAmount = mShipControlScript.GetNumTDrones(); break;
 					
-				// These read from the goal state array by GameControl.eGoal index, not by this
+				// These read from the goal state array by LevelData.eGoal index, not by this
 				// enum's order.
-				case eConditionType.kActivator: lAmount = lGoalState[(int)GameControl.eGoal.kActivator]; break;
-				case eConditionType.kMasterFossil: lAmount = lGoalState[(int)GameControl.eGoal.kFossilMaster]; break;
-				case eConditionType.kKoroniteGathered: lAmount = lGoalState[(int)GameControl.eGoal.kKoronite]; break;
-				case eConditionType.kFossil: lAmount = lGoalState[(int)GameControl.eGoal.kFossil]; break;
+				case eConditionType.kActivator: lAmount = lGoalState[(int)LevelData.eGoal.kActivator]; break;
+				case eConditionType.kMasterFossil: lAmount = lGoalState[(int)LevelData.eGoal.kMasterFossil]; break;
+				case eConditionType.kKoroniteGathered: lAmount = lGoalState[(int)LevelData.eGoal.kKoronite]; break;
+				case eConditionType.kFossil: lAmount = lGoalState[(int)LevelData.eGoal.kFossil]; break;
 				
-				case eConditionType.kScanner: lAmount = lGoalState[(int)GameControl.eGoal.kScanner]; break;
-				case eConditionType.kAlienDevice: lAmount = lGoalState[(int)GameControl.eGoal.kAlienDevice]; break;
+				case eConditionType.kScanner: lAmount = lGoalState[(int)LevelData.eGoal.kScanner]; break;
+				case eConditionType.kAlienDevice: lAmount = lGoalState[(int)LevelData.eGoal.kAlienDevice]; break;
 					
-				case eConditionType.kExploreRegion: lAmount = lGoalState[(int)GameControl.eGoal.kRegion]; break;
+				case eConditionType.kExploreRegion: lAmount = lGoalState[(int)LevelData.eGoal.kExploreRegion]; break;
 					
-				case eConditionType.kMine: lAmount = lGoalState[(int)GameControl.eGoal.kMine]; break;
-				case eConditionType.kLimpetMine: lAmount = lGoalState[(int)GameControl.eGoal.kLimpetMine]; break;
-				case eConditionType.kProximityMine: lAmount = lGoalState[(int)GameControl.eGoal.kProximityMine]; break;
+				case eConditionType.kMine: lAmount = lGoalState[(int)LevelData.eGoal.kMine]; break;
+				case eConditionType.kLimpetMine: lAmount = lGoalState[(int)LevelData.eGoal.kLimpetMine]; break;
+				case eConditionType.kProximityMine: lAmount = lGoalState[(int)LevelData.eGoal.kProximityMine]; break;
 				}
 				
 				// do the right evaluation

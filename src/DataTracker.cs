@@ -181,11 +181,11 @@ public class DataTracker : MonoBehaviour {
 		// Difficulty Data
 		for(int i = 0; i < Defines.numDifficultyLevel; i++){
 			string diffName = string.Empty;
-			if(i == (int)GlobalData.eDifficultyLevel.Easy){
+			if(i == (int)GlobalData.eDifficulty.kEasy){
 				diffName = "easy";
 			}
 			else{
-				if (i == (int)GlobalData.eDifficultyLevel.Normal){
+				if (i == (int)GlobalData.eDifficulty.kNormal){
 					diffName = "normal";
 				}
 				else{

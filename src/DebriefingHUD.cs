@@ -102,7 +102,7 @@ public class DebriefingHUD : MonoBehaviour {
 		}
 
 		// calculate next page
-		if( mGlobalDataScript.aPreviousScene == GlobalData.eScene.kTitle )
+		if( mGlobalDataScript.aPreviousScene == Defines.eScenes.kTitle )
 		{
 			// Coming from the title screen opens the last solved level. Otherwise it opens the
 			// level just played. mPage is 0-based, so text keys use mPage+1.

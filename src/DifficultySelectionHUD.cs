@@ -162,8 +162,8 @@ public class DifficultySelectionHUD : MonoBehaviour {
 			GUI.color				= globalColor;
 
 			// calculate scaling
-			float	scale			= LAUX.Remap( Mathf.Sin( Time.time * 0.1f ), -1, 1, 1.3f, 1.4f );
-			GUIUtility.ScaleAroundPivot( new Vector2( scale, scale ), new Vector2 ( Screen.width*0.5f, Screen.height*0.5f ) );
+			float	bgScale			= LAUX.Remap( Mathf.Sin( Time.time * 0.1f ), -1, 1, 1.3f, 1.4f );
+			GUIUtility.ScaleAroundPivot( new Vector2( bgScale, bgScale ), new Vector2 ( Screen.width*0.5f, Screen.height*0.5f ) );
 			GUIUtility.RotateAroundPivot( Time.time, new Vector2( Screen.width * 0.5f, Screen.height * 0.5f ) );
 
 			// retrieve other resolution data

@@ -537,21 +537,21 @@ public class GameControl : MonoBehaviour
 
    public void AddCrystaliteRed(int value)
    {
-      mGoalState[(int)LevelData.eGoal.kCrystaliteRed] += value;
+      mGoalState[(int)LevelData.eGoal.kCrystalliteRed] += value;
       SetObjectiveState();
    }
 
 
    public void AddCrystaliteYellow(int value)
    {
-      mGoalState[(int)LevelData.eGoal.kCrystaliteYellow] += value;
+      mGoalState[(int)LevelData.eGoal.kCrystalliteYellow] += value;
       SetObjectiveState();
    }
 
 
    public void AddCrystaliteBlue(int value)
    {
-      mGoalState[(int)LevelData.eGoal.kCrystaliteBlue] += value;
+      mGoalState[(int)LevelData.eGoal.kCrystalliteBlue] += value;
       SetObjectiveState();
    }
 
@@ -647,7 +647,7 @@ public class GameControl : MonoBehaviour
 
    public void RegionExplored()
    {
-      mGoalState[(int)LevelData.eGoal.kRegionX]++;
+      mGoalState[(int)LevelData.eGoal.kExploreRegion]++;
       SetObjectiveState();
    }
 
@@ -658,7 +658,7 @@ public class GameControl : MonoBehaviour
    /// </summary>
    public void AddArtifactFragment(Vector3 pos, int artifactID, int fragmentID) // starting with 0
    {
-      mGoalState[(int)LevelData.eGoal.kArtifactFragment]++;
+      mGoalState[(int)LevelData.eGoal.kArtifact]++;
       SetObjectiveState();
 
       mArtifacts[artifactID].fragments[fragmentID] = true;

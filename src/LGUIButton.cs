@@ -340,7 +340,7 @@ public class LGUIButton : LGUILinker
     //
     // enable UpColorFX
 
-    public void SetUpColorFX(eUpColorFX type, bool enableEffect, Color color1, Color color2, float speed, float gap, float offset)
+    public void SetUpColorFX(eUpColorFX type, bool enableEffect, Color color1, Color color2, float speed, float gap, float offset = 0.0f)
     {
         // Type is only used while enableEffect is true and the button is neither dimmed nor held.
         mUCFX = type;

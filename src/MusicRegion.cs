@@ -10,7 +10,7 @@ public class MusicRegion : MonoBehaviour
 	public class cTrackData
 	{
 		public GameMusicControl.eTrack track = GameMusicControl.eTrack.kSuspiciousA;
-		public GameMusicControl.ePlayMode playMode = GameMusicControl.ePlayMode.kNoFading;
+		public GameMusicControl.ePlayMode playMode = GameMusicControl.ePlayMode.kAppend;
 		public float fadeOutTime = 0.0f;
 		public float pauseTime = 0.0f;
 	}

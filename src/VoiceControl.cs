@@ -271,7 +271,7 @@ public class VoiceControl : MonoBehaviour
 	//--------------------------------------------------------------------------------
 	// the higher the priority, the quicker it will halt the currently playing voice
 	
-	public void Play(eAudioClips clipID, int priority, float delay, float cooldown, bool playLater) 
+	public void Play(eAudioClips clipID, int priority, float delay, float cooldown, bool playLater = false) 
 	{
 		// make a voice
 		sSoundInfo theVoice = new sSoundInfo((int) clipID, priority, Time.time, delay, cooldown);

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public static class LDefine
+{
+	public enum eLayer
+	{
+		kShip = 10
+	}
+}

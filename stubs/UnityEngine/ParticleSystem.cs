@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine: ParticleSystem (state only).
+namespace UnityEngine
+{
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+
+		public void Play()
+		{
+			isPlaying = true;
+		}
+
+		public void Stop()
+		{
+			isPlaying = false;
+		}
+	}
+}
