@@ -54,13 +54,14 @@ namespace UnityEngine
 			if (w != null) mResumeTime = Time.sTime + w.mSeconds;
 		}
 
-		/// Waits end in a later frame than the yield.
+		/// Waits end in a later frame than the yield. A request is waited for then, so it takes one
+		/// frame whatever the speed of the machine.
 		bool Ready()
 		{
 			if (Time.frameCount <= mYieldFrame) return false;
 			if (mWait is WaitForSeconds) return Time.sTime >= mResumeTime;
 			if (mWait is Coroutine) return ((Coroutine)mWait).mDone;
-			if (mWait is WWW) return ((WWW)mWait).isDone;
+			if (mWait is WWW) ((WWW)mWait).Wait();
 			return true;
 		}
 

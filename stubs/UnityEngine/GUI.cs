@@ -159,7 +159,7 @@ namespace UnityEngine
 				yMax = Math.Max(yMax, sy);
 			}
 			string line = string.Format(CultureInfo.InvariantCulture, "{0} {1},{2},{3},{4}", kind,
-				Math.Round(xMin), Math.Round(yMin), Math.Round(xMax - xMin), Math.Round(yMax - yMin));
+				(int)Math.Round(xMin), (int)Math.Round(yMin), (int)Math.Round(xMax - xMin), (int)Math.Round(yMax - yMin));
 			if (!string.IsNullOrEmpty(text)) line += " " + text.Replace("\r", "").Replace('\n', ' ');
 			EngineHost.GuiRecord.Add(line);
 		}

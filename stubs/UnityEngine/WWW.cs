@@ -14,6 +14,7 @@ namespace UnityEngine
 		byte[] mBytes = new byte[0];
 		string mError;
 		volatile bool mDone;
+		readonly ManualResetEvent mFinished = new ManualResetEvent(false);
 
 		public WWW(string url) : this(url, null)
 		{
@@ -31,6 +32,12 @@ namespace UnityEngine
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			return new WWW(url);
+		}
+
+		/// Blocks until the request has ended.
+		internal void Wait()
+		{
+			mFinished.WaitOne();
 		}
 
 		public string url { get { return mUrl; } }
@@ -79,6 +86,7 @@ namespace UnityEngine
 			finally
 			{
 				mDone = true;
+				mFinished.Set();
 			}
 		}
 	}

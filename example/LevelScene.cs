@@ -1,0 +1,281 @@
+// The frame of a level scene ("Level1".."Level25"): the objects that every level's scripts find by name.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+public static class LevelScene
+{
+	/// Where the ship starts, and the corners of the level's map.
+	static readonly Vector3 cShipStart = Vector3.zero;
+	static readonly Vector3 cMapMin = new Vector3(-50.0f, -50.0f, 0.0f);
+	static readonly Vector3 cMapMax = new Vector3(50.0f, 50.0f, 0.0f);
+
+	/// Sets up the frame of the level scene named; the level's content is level design and is not written.
+	public static void Setup(string sceneName)
+	{
+		Setup(sceneName, null);
+	}
+
+	/// The same, with content (if given) placed under the "Level" root before its LevelBuilder wakes up, as a
+	/// level scene holds its content when it loads.
+	public static void Setup(string sceneName, Action<GameObject> content)
+	{
+		// Kept from the first scene on; made here only when the level is set up on its own.
+		if (GameObject.Find("DataTracker") == null)
+		{
+			Make("DataTracker", null, typeof(DataTracker));
+		}
+		if (GameObject.Find("Controller") == null)
+		{
+			UnityEngine.Object.DontDestroyOnLoad(Make("Controller", null, typeof(Moga_ControllerManager), typeof(LController)));
+		}
+
+		// Scripts start in the order they are added: data and sound first (LevelBuilder wakes up with them), then
+		// GameControl, whose level data the objective list and the pause screen take at their start.
+		Make("GlobalData", null, typeof(GlobalData));
+		Make("AudioControl", null, typeof(LAudioPool), typeof(VoiceControl), typeof(GameMusicControl), typeof(EnvSoundControl));
+		GameObject gameControl = Make("GameControl", null, typeof(GameControl), typeof(ShipControl), typeof(GameHUD), typeof(PauseHUD), typeof(HUDMarker));
+		Prefabs(gameControl.GetComponent<GameControl>());
+
+		SourceObjects();
+		Transform camera = Cameras();
+		Hud(camera);
+		Ship();
+		Level(content);
+	}
+
+	/// The templates that scripts copy, found by full path; the root is inactive so none of them runs.
+	static void SourceObjects()
+	{
+		GameObject root = new GameObject("SourceObjects");
+		root.SetActive(false);
+		Transform src = root.transform;
+
+		Transform koronite = Make("Koronite", src).transform;
+		foreach (string name in new[] { "KoroniteA", "KoroniteB", "KoroniteC" })
+		{
+			Transform k = Make(name, koronite, typeof(Koronite)).transform;
+			Make("Geo", k, typeof(Renderer));
+			Make("Streaks", k, typeof(Renderer));
+		}
+
+		Transform fossils = Make("Fossils", src).transform;
+		Make("FossilA", fossils, typeof(Renderer), typeof(Fossil));
+		Make("FossilB", fossils, typeof(Renderer), typeof(Fossil));
+
+		Transform artifact = Make("ArtifactA", Make("Artifacts", src).transform, typeof(Artifact)).transform;
+		Make("Core", artifact, typeof(Renderer));
+		Make("Hull1", artifact, typeof(Renderer));
+		Make("Hull2", artifact, typeof(Renderer));
+
+		Make("LimpetMineGeo", Make("LimpetMine", src, typeof(LimpetMine)).transform);
+		Make("RelictA", src, typeof(Relic));
+
+		Transform drone = Make("TDrone", src, typeof(TDrone)).transform;
+		Make("TDroneBody", drone);
+		Make("TDroneFlame", drone, typeof(Renderer));
+		Make("TDroneExplo", drone, typeof(Renderer));
+		Make("TDroneMarker", src, typeof(Renderer));
+
+		Transform marker = Make("Marker", src).transform;
+		Make("MarkerPlaneA", marker, typeof(Renderer));
+		Make("MarkerPlaneB", marker, typeof(Renderer));
+
+		Make("ScorePopup", src, typeof(Renderer), typeof(TextMesh), typeof(ScorePopup));
+		Make("LightningPlane", src, typeof(Renderer), typeof(Lightning));
+
+		Transform projectile = Make("PlasmaProjectile", src, typeof(BoxCollider), typeof(PlasmaProjectile), typeof(PlasmaProjectileCollision)).transform;
+		Make("Core", projectile, typeof(Renderer));
+		Make("Streaks", projectile, typeof(Renderer));
+
+		Make("PlasmaSphere", src, typeof(Renderer), typeof(PlasmaSphere));
+		Make("PatrolDroneLaser", src, typeof(Renderer));
+		Make("CollisionCore", Make("RockfallBolderA", Make("RockfallBolder", src).transform, typeof(Renderer)).transform);
+	}
+
+	/// The ship camera with the camera that shows its picture, and the camera that takes the whole level once.
+	static Transform Cameras()
+	{
+		GameObject shipCamera = Make("ShipCamera", null, typeof(Camera));
+		shipCamera.transform.position = cShipStart + new Vector3(0.0f, 0.0f, -13.5f);
+		Make("TotalCam", null, typeof(Camera));
+		return Make("Camera", shipCamera.transform, typeof(Camera), typeof(GameCam)).transform;
+	}
+
+	/// The HUD in front of the camera: objectives and timer, map, score, elder gate code, energy, DNA, tanks, shield.
+	static void Hud(Transform camera)
+	{
+		Transform objective = Make("Objective", camera, typeof(Objective)).transform;
+		for (int i = 1; i <= 4; i++)
+		{
+			Transform group = Make("ObjectiveGrp" + i, objective).transform;
+			Make("ObjectiveText" + i, group, typeof(Renderer), typeof(TextMesh));
+			Make("ObjectiveIcon" + i, group, typeof(Renderer));
+		}
+		Transform timer = Make("TimerGrp", objective).transform;
+		Make("TimerText", timer, typeof(Renderer), typeof(TextMesh));
+		Make("TimerIcon", timer, typeof(Renderer));
+
+		GameObject map = Make("Map", camera, typeof(Renderer));
+		foreach (string name in new[] { "MapPointerShip", "MapPointerSwitchA", "MapPointerSwitchB", "MapPointerSwitchC", "MapPointerUniversal" })
+		{
+			Make(name, map.transform, typeof(Renderer));
+		}
+		Blank(map.AddComponent<HUDMap>());
+
+		Make("ScoreText", camera, typeof(Renderer), typeof(TextMesh), typeof(HUDScore));
+
+		// The elder gate symbol is recoloured from a 256 x 256 texture.
+		GameObject doorHud = Make("AncientDoorHUD", camera, typeof(Renderer));
+		doorHud.renderer.material.SetTexture("_EmitTex", new Texture2D(256, 256, TextureFormat.ARGB32, false));
+		doorHud.AddComponent<HUDAncientDoor>();
+
+		Make("BackgroundPlane", camera, typeof(Renderer));
+
+		GameObject energy = Make("EnergyGrp", camera);
+		Make("EnergyCirclePlane", energy.transform, typeof(Renderer));
+		Make("EnergyText", energy.transform, typeof(Renderer), typeof(TextMesh));
+		energy.AddComponent<HUDEnergy>();
+
+		// HUDDNA switches its plane on and off, so it sits on the group above it.
+		GameObject dna = Make("DNAGrp", camera);
+		Mesh(Make("DNAPlane", dna.transform, typeof(MeshFilter), typeof(Renderer)), 12);
+		dna.AddComponent<HUDDNA>();
+
+		Tank("TankRedHUD", HUDTank.eTankType.kCrystaliteRed, new Color(1.0f, 0.1f, 0.2f, 1.0f), camera);
+		Tank("TankYellowHUD", HUDTank.eTankType.kCrystaliteYellow, new Color(1.0f, 1.0f, 0.0f, 1.0f), camera);
+		Tank("TankBlueHUD", HUDTank.eTankType.kCrystaliteBlue, new Color(0.1f, 0.5f, 1.0f, 1.0f), camera);
+		Tank("TankKoroniteHUD", HUDTank.eTankType.kKoronite, new Color(1.0f, 0.6f, 0.2f, 1.0f), camera);
+
+		GameObject repulsor = Make("RepulsorHUD", camera);
+		HUDRepulsor repulsorScript = repulsor.AddComponent<HUDRepulsor>();
+		repulsorScript.aRepulsorObj = Make("RepulsorBar", repulsor.transform, typeof(MeshFilter), typeof(Renderer));
+		Mesh(repulsorScript.aRepulsorObj, 13 * 4);
+	}
+
+	/// A resource gauge of twelve segments with its load ring.
+	static void Tank(string name, HUDTank.eTankType type, Color color, Transform parent)
+	{
+		GameObject tank = Make(name, parent);
+		HUDTank script = tank.AddComponent<HUDTank>();
+		script.aTankType = type;
+		script.aColor = color;
+		script.aFillMesh = Make(name + "Fill", tank.transform, typeof(MeshFilter), typeof(Renderer));
+		Mesh(script.aFillMesh, 12 * 4);
+		script.aCircleMesh = Make(name + "Circle", tank.transform, typeof(Renderer));
+	}
+
+	/// The ship (layer 10) with its collider, body, engines, sonar, shield and the point its camera looks at.
+	static void Ship()
+	{
+		GameObject ship = Make("Ship", null);
+		ship.layer = 10;
+		ship.transform.position = cShipStart;
+		ship.AddComponent<BoxCollider>();
+		ship.AddComponent<ShipCollision>();
+		ship.AddComponent<Explosion>();
+
+		Transform craft = Make("Spacecraft", ship.transform).transform;
+		Make("Body", craft, typeof(Renderer));
+		Make("FlameL", Make("EngineL", craft).transform, typeof(Renderer));
+		Make("FlameR", Make("EngineR", craft).transform, typeof(Renderer));
+		Make("Tank", craft, typeof(Renderer));
+
+		Make("SonarRing", ship.transform, typeof(Renderer), typeof(Sonar));
+		Make("ShieldLight", ship.transform, typeof(Light));
+		Make("EnergyShield", ship.transform, typeof(Renderer), typeof(Shield));
+		Make("ShipCamTarget", ship.transform);
+	}
+
+	/// GameControl's particle prefabs: each a blank particle object under an inactive holder, so that the
+	/// copies the scripts make are active while the prefab itself stays out of the running level.
+	static void Prefabs(GameControl gameControl)
+	{
+		GameObject holder = new GameObject("ParticlePrefabs");
+		holder.SetActive(false);
+		foreach (FieldInfo field in typeof(GameControl).GetFields())
+		{
+			if (field.FieldType == typeof(GameObject))
+			{
+				GameObject prefab = Make(field.Name.Substring(1), holder.transform, typeof(ParticleEmitter), typeof(ParticleAnimator), typeof(Renderer));
+				field.SetValue(gameControl, prefab);
+			}
+		}
+	}
+
+	/// The level root with its LevelBuilder, set up while the root is inactive and woken up at the end.
+	static void Level(Action<GameObject> content)
+	{
+		GameObject level = new GameObject("Level");
+		level.SetActive(false);
+		LevelBuilder builder = level.AddComponent<LevelBuilder>();
+		builder.aShipStartPos = Make("ShipStartPos", level.transform).transform;
+		builder.aShipStartPos.position = cShipStart;
+		builder.aMapBoundingBoxMin = Make("MapBoundingBoxMin", level.transform).transform;
+		builder.aMapBoundingBoxMin.position = cMapMin;
+		builder.aMapBoundingBoxMax = Make("MapBoundingBoxMax", level.transform).transform;
+		builder.aMapBoundingBoxMax.position = cMapMax;
+		builder.aCrystalDefinition = new LevelBuilder.sCrystal[0];
+		builder.aKoroniteDefinition = new LevelBuilder.sKoronite[0];
+		builder.aFossilDefinition = new LevelBuilder.sFossil[0];
+		builder.aLightPlatformDefinition = new LevelBuilder.sLightPlatform[0];
+		builder.aHollowRockDefintion = new LevelBuilder.sHollowRock[0];
+		builder.aBolderDefintion = new LevelBuilder.sBolder[0];
+		builder.aVaseDefintion = new LevelBuilder.sVase[0];
+		if (content != null)
+		{
+			content(level);
+		}
+		level.SetActive(true);
+	}
+
+	static GameObject Make(string name, Transform parent, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+		}
+		foreach (Type type in components)
+		{
+			Blank(go.AddComponent(type));
+		}
+		return go;
+	}
+
+	/// A mesh of the given number of vertices, for the HUD scripts that colour them.
+	static void Mesh(GameObject go, int vertices)
+	{
+		Mesh mesh = new Mesh();
+		mesh.vertices = new Vector3[vertices];
+		go.GetComponent<MeshFilter>().sharedMesh = mesh;
+	}
+
+	/// Gives a renderer a material, and a script's empty texture and skin fields blank assets, named after the field.
+	static void Blank(Component component)
+	{
+		Renderer renderer = component as Renderer;
+		if (renderer != null)
+		{
+			renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			return;
+		}
+		foreach (FieldInfo field in component.GetType().GetFields())
+		{
+			if (field.GetValue(component) != null)
+			{
+				continue;
+			}
+			if (field.FieldType == typeof(Texture) || field.FieldType == typeof(Texture2D))
+			{
+				Texture2D texture = new Texture2D(1, 1);
+				texture.name = field.Name;
+				field.SetValue(component, texture);
+			}
+			else if (field.FieldType == typeof(GUISkin))
+			{
+				field.SetValue(component, new GUISkin());
+			}
+		}
+	}
+}

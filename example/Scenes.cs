@@ -1,0 +1,221 @@
+// The scenes that the engine loads: for each scene name, the objects that the scene's scripts find by name.
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+
+public static class Scenes
+{
+	/// The scene the game starts in.
+	public const string FirstScene = "DownloadObb";
+
+	/// The sound objects that MenuSFXControl finds by name.
+	static readonly string[] cMenuSounds = {
+		"SFX_ClickButton", "SFX_ClickPage", "SFX_ClickPageRepeat", "SFX_CreditsImpact", "ENV_Thunder", "ENV_Wind",
+		"SFX_ScoreDrop", "SFX_ScoreBell", "SFX_ScoreCount", "SFX_ScoreTrophy", "SFX_Loop", "SFX_DataDisc",
+		"SFX_DiscBodyOpen", "SFX_DiscPanelOpen", "SFX_DiscDNA", "SFX_DiscHelix", "SFX_DiscMotor", "SFX_DiscVoice",
+		"SFX_DiscDNAVoice", "SFX_Beep3", "SFX_MenuFadeIn", "SFX_LogoFlash1", "SFX_LogoFlash2", "SFX_Copyright",
+		"VOC_Artifacts", "VOC_UpgradeInstalled", "VOC_Missions", "VOC_MainMenu", "VOC_Options", "VOC_Help",
+		"VOC_MissionBriefing", "VOC_Chronicles", "VOC_HumanChronicles", "VOC_NarulApoArchive", "VOC_NarulElderArchive",
+		"VOC_GraphicsSettings", "VOC_SoundSettings", "VOC_ControlSettings", "VOC_DifficultySettings", "VOC_TritonLog",
+		"VOC_Jukebox", "SFX_Event", "SFX_CornerClick", "VOC_DataInitialized", "VOC_DeveloperDisplay", "VOC_GodMode",
+		"ENV_Noise"
+	};
+
+	/// What the program's start does: a fresh engine, the data folder, the screen, the expansion folder and the first
+	/// scene; sceneLoaded (if given) is called after each scene load.
+	public static void Start(string dataPath, Action<string> sceneLoaded = null)
+	{
+		EngineHost.Reset();
+		if (sceneLoaded != null)
+		{
+			EngineHost.SceneLoaded = sceneLoaded;
+		}
+		EngineHost.SetDataPath(dataPath);
+		EngineHost.SetScreen(1280, 720);
+		EngineHost.SceneSetup = Setup;
+		GooglePlayDownloader.ExpansionFilePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.Combine("Resources", "Obb"));
+		EngineHost.LoadScene(FirstScene);
+	}
+
+	/// Creates the objects of the scene named.
+	public static void Setup(string name)
+	{
+		Kept();
+		switch (name)
+		{
+		case "DownloadObb":
+			Make("DownloadObb", typeof(DownloadObb));
+			break;
+		case "_Copyright":			Menu(typeof(CopyrightHUD)); break;
+		case "Title":				Menu(typeof(TitleHUD)); break;
+		case "DifficultySelection":	Menu(typeof(DifficultySelectionHUD)); break;
+		case "Missions":			Menu(typeof(MissionsHUD)); break;
+		case "Briefing":			Menu(typeof(BriefingHUD)); break;
+		case "LoadLevel":			Menu(typeof(LoadLevelHUD)); break;
+		case "Artifacts":			Menu(typeof(ArtifactsHUD)); break;
+		case "ChronicleSelection":	Menu(typeof(ChronicleSelectionHUD)); break;
+		case "Chronicles":			Menu(typeof(ChroniclesHUD)); break;
+		case "Options":				Menu(typeof(OptionsHUD)); break;
+		case "OptionsSound":		Menu(typeof(OptionsSoundHUD)); break;
+		case "OptionsControl":		Menu(typeof(OptionsControlHUD)); break;
+		case "Help":				Menu(typeof(HelpHUD)); break;
+		case "HelpController":		Menu(typeof(HelpControllerHUD)); break;
+		case "Games":				Menu(typeof(GamesHUD)); break;
+		case "Event":				Menu(typeof(EventHUD)); break;
+		case "Score":				Menu(typeof(ScoreHUD)); break;
+		case "Finished":			Menu(typeof(FinishedHUD)); break;
+		case "MainMenu":
+			Menu(typeof(MainMenuHUD));
+			Make("LightMain", typeof(Light));
+			Child(Make("CameraGrp"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(MainMenuCam));
+			Make("EFFECT", typeof(Renderer));
+			Make("LINE", typeof(Renderer));
+			break;
+		case "Jukebox":
+			Menu(typeof(JukeboxHUD));
+			Make("PlasmaPlane", typeof(Renderer));
+			break;
+		case "GameOver":
+			Menu(typeof(GameOverHUD));
+			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(AntialiasingAsPostEffect), typeof(GameOverCam));
+			Make("Fog");
+			Make("Light", typeof(Light));
+			break;
+		case "Debriefing":
+			Menu(typeof(DebriefingHUD));
+			DataDisc();
+			break;
+		case "Credits":
+			Menu();
+			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(CreditsCam));
+			Console.WriteLine("(scene Credits: only its camera script is in src/)");
+			break;
+		default:
+			if (name.StartsWith("Level"))
+			{
+				Console.WriteLine("(scene " + name + ": a level, not set up yet)");
+			}
+			else
+			{
+				Menu();
+				Console.WriteLine("(scene " + name + ": no script of its own in src/)");
+			}
+			break;
+		}
+	}
+
+	/// The objects kept from the first scene on: DataTracker keeps itself; the controller object is kept as the engine would keep it.
+	static void Kept()
+	{
+		if (GameObject.Find("DataTracker") == null)
+		{
+			Make("DataTracker", typeof(DataTracker));
+		}
+		if (GameObject.Find("Controller") == null)
+		{
+			UnityEngine.Object.DontDestroyOnLoad(Make("Controller", typeof(Moga_ControllerManager), typeof(LController)));
+		}
+	}
+
+	/// The objects every menu scene has, and the screen's script on "GlobalData" after the data and sound controls.
+	static void Menu(params Type[] screen)
+	{
+		Make("AudioListener", typeof(AudioListener));
+		foreach (string sound in cMenuSounds)
+		{
+			Make(sound, typeof(AudioSource));
+		}
+		// PlayLogoFlash reads the clip's length.
+		GameObject.Find("SFX_LogoFlash1").audio.clip = new AudioClip("SFX_LogoFlash1", 0);
+		GameObject.Find("SFX_LogoFlash2").audio.clip = new AudioClip("SFX_LogoFlash2", 0);
+		// MenuSFXControl keeps this one itself.
+		if (GameObject.Find("SFX_TeleSeqInit") == null)
+		{
+			Make("SFX_TeleSeqInit", typeof(AudioSource));
+		}
+		GameObject globalData = Make("GlobalData", typeof(GlobalData), typeof(MenuSFXControl), typeof(MenuMusicControl));
+		foreach (Type type in screen)
+		{
+			Blank(globalData.AddComponent(type));
+		}
+	}
+
+	/// The triton log's disc and its camera, as DataDisc finds them by path.
+	static void DataDisc()
+	{
+		GameObject camera = Child(Child(Make("CameraRoot"), "CameraRotate"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(DebriefingCam));
+		GameObject disc = Make("DataDisc");
+		GameObject model = Child(disc, "AlienDiscHigh");
+		GameObject body = Child(model, "DeviceBody");
+		GameObject left = Child(body, "DeviceBodyL");
+		GameObject right = Child(body, "DeviceBodyR");
+		Child(left, "PanelL");
+		Child(right, "PanelR");
+		foreach (string lens in new[] { "LenseAL", "LenseBL", "LightL" })
+		{
+			Child(left, lens, typeof(Renderer));
+		}
+		foreach (string lens in new[] { "LenseAR", "LenseBR", "LightR" })
+		{
+			Child(right, lens, typeof(Renderer));
+		}
+		GameObject lenses = Child(model, "LensesBody");
+		foreach (string lens in new[] { "LenseMain", "LenseA", "LenseB", "LenseC" })
+		{
+			Child(lenses, lens, typeof(Renderer));
+		}
+		foreach (string arm in new[] { "A", "B" })
+		{
+			GameObject armObj = Child(model, "Arm" + arm);
+			Child(armObj, "LenseArm" + arm, typeof(Renderer));
+			Child(armObj, "LightArm" + arm, typeof(Renderer));
+		}
+		GameObject helix = Child(disc, "DNAHelix");
+		Child(helix, "Helix", typeof(Renderer));
+		for (int i = 0; i < 10; i++)
+		{
+			Child(helix, "DNA_string" + i, typeof(Renderer));
+		}
+		disc.AddComponent(typeof(DataDisc));
+	}
+
+	static GameObject Make(string name, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		foreach (Type type in components)
+		{
+			Blank(go.AddComponent(type));
+		}
+		return go;
+	}
+
+	static GameObject Child(GameObject parent, string name, params Type[] components)
+	{
+		GameObject go = Make(name, components);
+		go.transform.parent = parent.transform;
+		return go;
+	}
+
+	/// Gives the script's empty texture and skin fields blank assets, named after the field so that a GUI record tells them apart.
+	static void Blank(Component component)
+	{
+		foreach (FieldInfo field in component.GetType().GetFields())
+		{
+			if (field.GetValue(component) != null)
+			{
+				continue;
+			}
+			if (field.FieldType == typeof(Texture))
+			{
+				Texture2D texture = new Texture2D(1, 1);
+				texture.name = field.Name;
+				field.SetValue(component, texture);
+			}
+			else if (field.FieldType == typeof(GUISkin))
+			{
+				field.SetValue(component, new GUISkin());
+			}
+		}
+	}
+}

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// The engine is one static state: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// Drives the game as the start does: the example's scene set-up, a data folder of the test's own, frames.
+static class Play
+{
+	public static string NewDataFolder()
+	{
+		string path = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(path);
+		return path;
+	}
+
+	/// A program start at the first scene.
+	public static string Boot(string dataPath = null)
+	{
+		dataPath = dataPath ?? NewDataFolder();
+		Scenes.Start(dataPath);
+		return dataPath;
+	}
+
+	/// A fresh engine with the scene named set up at once, as if the engine had loaded it.
+	public static void Open(string scene, string dataPath = null)
+	{
+		EngineHost.Reset();
+		EngineHost.SetDataPath(dataPath ?? NewDataFolder());
+		EngineHost.SetScreen(1280, 720);
+		EngineHost.SceneSetup = Scenes.Setup;
+		EngineHost.LoadScene(scene);
+	}
+
+	/// Steps frames until the scene named is loaded; false after maxSeconds.
+	public static bool Until(string scene, float maxSeconds = 20f)
+	{
+		for (float t = 0; t < maxSeconds; t += EngineHost.FrameTime)
+		{
+			if (EngineHost.CurrentScene == scene)
+			{
+				return true;
+			}
+			EngineHost.Step();
+		}
+		return EngineHost.CurrentScene == scene;
+	}
+
+	/// A click at pixel x, y (origin bottom-left), then two frames.
+	public static void Click(float x, float y)
+	{
+		EngineHost.Click(x, y);
+		EngineHost.Step();
+		EngineHost.Step();
+	}
+
+	public static T Find<T>(string objectName) where T : Component
+	{
+		return GameObject.Find(objectName).GetComponent<T>();
+	}
+}
