@@ -105,7 +105,8 @@ public static class Scenes
 		}
 	}
 
-	/// The objects kept from the first scene on: DataTracker keeps itself; the controller object is kept as the engine would keep it.
+	/// The objects kept from the first scene on: DataTracker keeps itself; LController lives once, on a kept "Controller"
+	/// object beside the controller manager that it looks for there, and starts before the screens.
 	static void Kept()
 	{
 		if (GameObject.Find("DataTracker") == null)
@@ -144,7 +145,7 @@ public static class Scenes
 	/// The triton log's disc and its camera, as DataDisc finds them by path.
 	static void DataDisc()
 	{
-		GameObject camera = Child(Child(Make("CameraRoot"), "CameraRotate"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(DebriefingCam));
+		Child(Child(Make("CameraRoot"), "CameraRotate"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(DebriefingCam));
 		GameObject disc = Make("DataDisc");
 		GameObject model = Child(disc, "AlienDiscHigh");
 		GameObject body = Child(model, "DeviceBody");
@@ -152,13 +153,13 @@ public static class Scenes
 		GameObject right = Child(body, "DeviceBodyR");
 		Child(left, "PanelL");
 		Child(right, "PanelR");
-		foreach (string lens in new[] { "LenseAL", "LenseBL", "LightL" })
+		foreach (string part in new[] { "LenseAL", "LenseBL", "LightL" })
 		{
-			Child(left, lens, typeof(Renderer));
+			Child(left, part, typeof(Renderer));
 		}
-		foreach (string lens in new[] { "LenseAR", "LenseBR", "LightR" })
+		foreach (string part in new[] { "LenseAR", "LenseBR", "LightR" })
 		{
-			Child(right, lens, typeof(Renderer));
+			Child(right, part, typeof(Renderer));
 		}
 		GameObject lenses = Child(model, "LensesBody");
 		foreach (string lens in new[] { "LenseMain", "LenseA", "LenseB", "LenseC" })

@@ -102,9 +102,9 @@ public class DebriefingHUD : MonoBehaviour {
 		}
 
 		// calculate next page
-		if( mGlobalDataScript.aPreviousScene == Defines.eScenes.kTitle )
+		if( mGlobalDataScript.aPreviousScene == Defines.eScenes.kMainMenu )
 		{
-			// Coming from the title screen opens the last solved level. Otherwise it opens the
+			// Coming from the main menu opens the last solved level. Otherwise it opens the
 			// level just played. mPage is 0-based, so text keys use mPage+1.
 			mPage	= mGlobalDataScript.aDifficultyData[(int)mGlobalDataScript.aDifficultyLevel].highestLevelSolved;
 		}
