@@ -116,31 +116,27 @@ public static class LevelScene
 		Make("TimerText", timer, typeof(Renderer), typeof(TextMesh));
 		Make("TimerIcon", timer, typeof(Renderer));
 
-		GameObject map = Make("Map", camera, typeof(Renderer));
+		Transform map = Make("Map", camera, typeof(Renderer), typeof(HUDMap)).transform;
 		foreach (string name in new[] { "MapPointerShip", "MapPointerSwitchA", "MapPointerSwitchB", "MapPointerSwitchC", "MapPointerUniversal" })
 		{
-			Make(name, map.transform, typeof(Renderer));
+			Make(name, map, typeof(Renderer));
 		}
-		Blank(map.AddComponent<HUDMap>());
 
 		Make("ScoreText", camera, typeof(Renderer), typeof(TextMesh), typeof(HUDScore));
 
 		// The elder gate symbol is recoloured from a 256 x 256 texture.
-		GameObject doorHud = Make("AncientDoorHUD", camera, typeof(Renderer));
-		doorHud.renderer.material.SetTexture("_EmitTex", new Texture2D(256, 256, TextureFormat.ARGB32, false));
-		doorHud.AddComponent<HUDAncientDoor>();
+		GameObject doorHud = Make("AncientDoorHUD", camera, typeof(Renderer), typeof(HUDAncientDoor));
+		doorHud.renderer.sharedMaterial.SetTexture("_EmitTex", new Texture2D(256, 256, TextureFormat.ARGB32, false));
 
 		Make("BackgroundPlane", camera, typeof(Renderer));
 
-		GameObject energy = Make("EnergyGrp", camera);
-		Make("EnergyCirclePlane", energy.transform, typeof(Renderer));
-		Make("EnergyText", energy.transform, typeof(Renderer), typeof(TextMesh));
-		energy.AddComponent<HUDEnergy>();
+		Transform energy = Make("EnergyGrp", camera, typeof(HUDEnergy)).transform;
+		Make("EnergyCirclePlane", energy, typeof(Renderer));
+		Make("EnergyText", energy, typeof(Renderer), typeof(TextMesh));
 
 		// HUDDNA switches its plane on and off, so it sits on the group above it.
-		GameObject dna = Make("DNAGrp", camera);
-		Mesh(Make("DNAPlane", dna.transform, typeof(MeshFilter), typeof(Renderer)), 12);
-		dna.AddComponent<HUDDNA>();
+		Transform dna = Make("DNAGrp", camera, typeof(HUDDNA)).transform;
+		Vertices(Make("DNAPlane", dna, typeof(MeshFilter), typeof(Renderer)), 12);
 
 		Tank("TankRedHUD", HUDTank.eTankType.kCrystaliteRed, new Color(1.0f, 0.1f, 0.2f, 1.0f), camera);
 		Tank("TankYellowHUD", HUDTank.eTankType.kCrystaliteYellow, new Color(1.0f, 1.0f, 0.0f, 1.0f), camera);
@@ -150,7 +146,7 @@ public static class LevelScene
 		GameObject repulsor = Make("RepulsorHUD", camera);
 		HUDRepulsor repulsorScript = repulsor.AddComponent<HUDRepulsor>();
 		repulsorScript.aRepulsorObj = Make("RepulsorBar", repulsor.transform, typeof(MeshFilter), typeof(Renderer));
-		Mesh(repulsorScript.aRepulsorObj, 13 * 4);
+		Vertices(repulsorScript.aRepulsorObj, 13 * 4);
 	}
 
 	/// A resource gauge of twelve segments with its load ring.
@@ -161,7 +157,7 @@ public static class LevelScene
 		script.aTankType = type;
 		script.aColor = color;
 		script.aFillMesh = Make(name + "Fill", tank.transform, typeof(MeshFilter), typeof(Renderer));
-		Mesh(script.aFillMesh, 12 * 4);
+		Vertices(script.aFillMesh, 12 * 4);
 		script.aCircleMesh = Make(name + "Circle", tank.transform, typeof(Renderer));
 	}
 
@@ -244,10 +240,10 @@ public static class LevelScene
 	}
 
 	/// A mesh of the given number of vertices, for the HUD scripts that colour them.
-	static void Mesh(GameObject go, int vertices)
+	static void Vertices(GameObject go, int count)
 	{
 		Mesh mesh = new Mesh();
-		mesh.vertices = new Vector3[vertices];
+		mesh.vertices = new Vector3[count];
 		go.GetComponent<MeshFilter>().sharedMesh = mesh;
 	}
 

@@ -94,7 +94,7 @@ public static class Scenes
 		default:
 			if (name.StartsWith("Level"))
 			{
-				Console.WriteLine("(scene " + name + ": a level, not set up yet)");
+				LevelScene.Setup(name);
 			}
 			else
 			{
