@@ -135,7 +135,13 @@ public static class Scenes
 		{
 			Make("SFX_TeleSeqInit", typeof(AudioSource));
 		}
-		GameObject globalData = Make("GlobalData", typeof(GlobalData), typeof(MenuSFXControl), typeof(MenuMusicControl));
+		// After a level the scenes set GlobalData to load the level's results (events, counts) in its Awake.
+		GameObject globalData = Make("GlobalData");
+		globalData.SetActive(false);
+		((GlobalData)globalData.AddComponent(typeof(GlobalData))).aLoadCurrentLevelData = Array.Exists(screen, type => type == typeof(EventHUD) || type == typeof(ScoreHUD));
+		globalData.SetActive(true);
+		Blank(globalData.AddComponent(typeof(MenuSFXControl)));
+		Blank(globalData.AddComponent(typeof(MenuMusicControl)));
 		foreach (Type type in screen)
 		{
 			Blank(globalData.AddComponent(type));

@@ -137,6 +137,7 @@ namespace UnityEngine
 			CallAll("Update");
 			Coroutine.ResumeAll();
 			CallAll("LateUpdate");
+			RenderCameras();
 			RunGUI();
 
 			Object.ProcessDestroys();
@@ -152,6 +153,17 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in MonoBehaviour.sAll.ToArray())
 			{
 				if (mb.mStarted && mb.Runs && mb.Has(message)) mb.Call(message);
+			}
+		}
+
+		/// The cameras' render: nothing is drawn, but scripts on an enabled camera get OnPreRender.
+		static void RenderCameras()
+		{
+			foreach (MonoBehaviour mb in MonoBehaviour.sAll.ToArray())
+			{
+				if (!mb.mStarted || !mb.Runs || !mb.Has("OnPreRender")) continue;
+				Camera camera = mb.GetComponent<Camera>();
+				if (camera != null && camera.enabled) mb.Call("OnPreRender");
 			}
 		}
 

@@ -11,7 +11,7 @@ namespace UnityEngine
 		/// Every script not yet destroyed, in the order added.
 		internal static readonly List<MonoBehaviour> sAll = new List<MonoBehaviour>();
 		static readonly Dictionary<Type, Dictionary<string, MethodInfo>> sMethods = new Dictionary<Type, Dictionary<string, MethodInfo>>();
-		static readonly string[] sMessageNames = { "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "LateUpdate", "OnGUI" };
+		static readonly string[] sMessageNames = { "Awake", "OnEnable", "Start", "FixedUpdate", "Update", "LateUpdate", "OnPreRender", "OnGUI" };
 
 		internal bool mAwoken;
 		internal bool mStarted;
