@@ -392,27 +392,10 @@ public class GatheringTests
 		Assert.Empty(Named("ScorePopup(Clone)"));
 	}
 
-	/// A fresh engine with level n set up at once, its content placed by the callback; normal difficulty.
+	/// Level n at normal difficulty, its content placed by the callback.
 	static void OpenLevel(int n, Action<GameObject> content)
 	{
-		EngineHost.Reset();
-		EngineHost.SetDataPath(Play.NewDataFolder());
-		EngineHost.SetScreen(1280, 720);
-		PlayerPrefs.SetInt("LID", n - 1);
-		PlayerPrefs.SetInt("DLevel", (int)GlobalData.eDifficulty.kNormal);
-		PlayerPrefs.Save();
-		EngineHost.SceneSetup = name =>
-		{
-			if (name.StartsWith("Level"))
-			{
-				LevelScene.Setup(name, content);
-			}
-			else
-			{
-				Scenes.Setup(name);
-			}
-		};
-		EngineHost.LoadScene("Level" + n);
+		Play.OpenLevel(n, content, Play.Saved("DLevel", (int)GlobalData.eDifficulty.kNormal));
 	}
 
 	static void Steps(int frames)

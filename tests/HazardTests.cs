@@ -300,19 +300,8 @@ public class HazardTests : IDisposable
 	static ShipControl Open(int difficulty, Action<GameObject> content, bool godMode = false)
 	{
 		sDifficulty = difficulty;
-		EngineHost.Reset();
-		EngineHost.SetDataPath(Play.NewDataFolder());
-		EngineHost.SetScreen(1280, 720);
-		PlayerPrefs.SetInt("LID", 0);
-		PlayerPrefs.SetInt("DLevel", difficulty);
-		if (godMode)
-		{
-			PlayerPrefs.SetInt("CGM", 1);
-		}
-		PlayerPrefs.Save();
+		Play.OpenLevel(1, content, Play.Saved("DLevel", difficulty, "CGM", godMode ? 1 : 0));
 		EngineHost.FrameTime = Time.fixedDeltaTime;
-		EngineHost.SceneSetup = name => LevelScene.Setup(name, content);
-		EngineHost.LoadScene("Level1");
 		EngineHost.Step();
 		return Play.Find<ShipControl>("GameControl");
 	}

@@ -8,13 +8,7 @@ public class HelperJobTests
 	[Fact]
 	public void BriefingShowsTheSavedLevelsMissionText()
 	{
-		string data = Play.NewDataFolder();
-		EngineHost.Reset();
-		EngineHost.SetDataPath(data);
-		PlayerPrefs.SetInt("LID", 4);
-		PlayerPrefs.Save();
-
-		Play.Open("Briefing", data);
+		Play.Open("Briefing", Play.Saved("LID", 4));
 		EngineHost.Step();
 
 		// The entry L5.BRIEF.EN of Resources/Text/Missions.
@@ -27,7 +21,7 @@ public class HelperJobTests
 	{
 		Vector3[] points = { new Vector3(10, 5, 0), new Vector3(20, 5, 0), new Vector3(20, 15, 0), new Vector3(10, 15, 0) };
 		Transform drone = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			LPath path = Place("PatrolPath", level.transform, Vector3.zero).AddComponent<LPath>();
 			for (int i = 0; i < points.Length; i++)
@@ -70,7 +64,7 @@ public class HelperJobTests
 	public void GridSwitchesFarObjectsOffAndNearOnesOnAsTheShipMoves()
 	{
 		GameObject left = null, right = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			// The grid is 11 x 11 cells over the map box -50..50; cells whose centre is within 14 of the ship are on.
 			// From the start at x 3.9 the cell centred at x -9.09 is 13.0 away and the one at 18.18 is 14.3 away.
@@ -102,7 +96,7 @@ public class HelperJobTests
 	{
 		Sensor[] sensors = null;
 		TargetSensor target = null;
-		OpenLevel(1, level => SensorGroup(level, out sensors, out target));
+		Play.OpenLevel(1, level => SensorGroup(level, out sensors, out target));
 
 		// The first sensor is at the ship's start; the ship flies right into the second.
 		Steps(80);
@@ -122,7 +116,7 @@ public class HelperJobTests
 	{
 		Sensor[] sensors = null;
 		TargetSensor target = null;
-		OpenLevel(1, level => SensorGroup(level, out sensors, out target));
+		Play.OpenLevel(1, level => SensorGroup(level, out sensors, out target));
 
 		Steps(30);
 
@@ -149,18 +143,6 @@ public class HelperJobTests
 		SensorLogic logic = Place("SensorLogic", level.transform, Vector3.zero).AddComponent<SensorLogic>();
 		logic.aSensorGroups = new[] { group };
 		logic.aDeactivationSensors = new Sensor[0];
-	}
-
-	/// A fresh engine with level n loaded, its content placed by the callback.
-	static void OpenLevel(int n, Action<GameObject> content)
-	{
-		EngineHost.Reset();
-		EngineHost.SetDataPath(Play.NewDataFolder());
-		EngineHost.SetScreen(1280, 720);
-		PlayerPrefs.SetInt("LID", n - 1);
-		PlayerPrefs.Save();
-		EngineHost.SceneSetup = name => LevelScene.Setup(name, content);
-		EngineHost.LoadScene("Level" + n);
 	}
 
 	static GameObject Place(string name, Transform parent, Vector3 position, params Type[] components)

@@ -10,11 +10,7 @@ public class LevelTests
 	[Fact]
 	public void LoadLevelStartsTheSavedLevelWithItsAudioPoolAndAfterTheWarmUpItsObjectives()
 	{
-		string folder = Play.NewDataFolder();
-		EngineHost.SetDataPath(folder);
-		PlayerPrefs.SetInt("LID", 4);
-		PlayerPrefs.Save();
-		Play.Open("LoadLevel", folder);
+		Play.Open("LoadLevel", Play.Saved("LID", 4));
 		Assert.True(Play.Until("Level5", 3f));
 
 		Assert.True(Play.Find<LAudioPool>("AudioControl").GetClipID(Defines.gameSFXPath + "sfx_engine") >= 0);
@@ -34,7 +30,7 @@ public class LevelTests
 	[Fact]
 	public void StickFliesTheShipAndTheCameraFollowsATouchBesideItDoesNothing()
 	{
-		OpenLevel(1);
+		Play.OpenLevel(1);
 		Steps(cWarmUpFrames);
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 		Transform camera = GameObject.Find("ShipCamera").transform;
@@ -65,7 +61,7 @@ public class LevelTests
 	[Fact]
 	public void PauseFreezesTheLevelAndResumeGoesOnButtonsWaitForTheFullPause()
 	{
-		OpenLevel(1);
+		Play.OpenLevel(1);
 		Steps(cWarmUpFrames);
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 
@@ -88,7 +84,7 @@ public class LevelTests
 	[InlineData(925f, "MainMenu")]
 	public void PauseButtonLeavesTheLevel(float buttonX, string scene)
 	{
-		OpenLevel(1);
+		Play.OpenLevel(1);
 		Steps(cWarmUpFrames);
 		// The pause button in the top right corner.
 		Play.Click(1270, 710);
@@ -100,7 +96,7 @@ public class LevelTests
 	[Fact]
 	public void EnergyBelowZeroDestroysTheShipAndSavesALostLevel()
 	{
-		OpenLevel(1);
+		Play.OpenLevel(1);
 		Steps(cWarmUpFrames);
 		GameObject body = GameObject.Find("Spacecraft");
 		Play.Find<ShipControl>("GameControl").ChangeEnergy(-200f);
@@ -116,7 +112,7 @@ public class LevelTests
 	[Fact]
 	public void ExitWithTheGoalsUnmetKeepsTheLevelAndWithThemMetSavesAWonLevel()
 	{
-		OpenLevel(5, level => WarpGate(level.transform, Vector3.zero));
+		Play.OpenLevel(5, level => WarpGate(level.transform, Vector3.zero));
 		// The gate runs up for 3 s; the ship waits in it with nothing gathered.
 		Steps(150);
 		Assert.Equal("Level5", EngineHost.CurrentScene);
@@ -129,29 +125,6 @@ public class LevelTests
 		Assert.Equal(1, PlayerPrefs.GetInt("LS", -1));
 		Assert.Equal(1, PlayerPrefs.GetInt("DLevel1L4MW"));
 		Assert.Equal(4, PlayerPrefs.GetInt("DLevel1HLS"));
-	}
-
-	/// A fresh engine with level n loaded at once (content placed under "Level" first); other scenes as the game has them.
-	static void OpenLevel(int n, Action<GameObject> content = null)
-	{
-		EngineHost.Reset();
-		EngineHost.SetDataPath(Play.NewDataFolder());
-		EngineHost.SetScreen(1280, 720);
-		PlayerPrefs.SetInt("LID", n - 1);
-		PlayerPrefs.Save();
-		string level = "Level" + n;
-		EngineHost.SceneSetup = name =>
-		{
-			if (name == level)
-			{
-				LevelScene.Setup(name, content);
-			}
-			else
-			{
-				Scenes.Setup(name);
-			}
-		};
-		EngineHost.LoadScene(level);
 	}
 
 	/// The exit: a gate with its three rings and its warp effect.

@@ -16,7 +16,7 @@ public class MechanismTests
 		Trafo trafo = null;
 		Lamp lamp = null;
 		Ventilator ventilator = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			PlaceReactor(level.transform, new Vector3(5, 0, 0), 1).aActiveAtStart = true;
 			trafo = PlaceTrafo(level.transform, new Vector3(-5, 0, 0), 1, 2);
@@ -51,7 +51,7 @@ public class MechanismTests
 		Activator reactor = null;
 		Door unpowered = null;
 		Door locked = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			reactor = PlaceReactor(level.transform, cShip, 1);
 			unpowered = PlaceDoor(level.transform, cShip, 1);
@@ -97,7 +97,7 @@ public class MechanismTests
 		GateRegion region = null;
 		GateRegion farRegion = null;
 		LaserBarrier barrier = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			// Beside the ship, out of its beam; it waits for its region.
 			barrier = PlaceLaserBarrier(level.transform, new Vector3(2, 0, 0));
@@ -138,7 +138,7 @@ public class MechanismTests
 	{
 		AncientDoor door = null;
 		InnerAncientDoor inner = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			inner = Node<InnerAncientDoor>(level.transform, "InnerAncientDoor", new Vector3(-0.5f, 0, 0));
 			Node(Node(inner.transform, "DoorAnim", Vector3.zero).transform, "DoorB", Vector3.zero, typeof(Renderer));
@@ -186,7 +186,7 @@ public class MechanismTests
 		Timer timer = null;
 		GameObject marker = null;
 		GameObject exit = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			marker = Node(level.transform, "TimeMarker", cShip);
 			marker.SetActive(false);
@@ -229,7 +229,7 @@ public class MechanismTests
 	public void DepotTakesKoroniteAndFullCollectorEndsTheLevelThroughItsLink()
 	{
 		AncientCollector collector = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			KoroniteDepot depot = Node<KoroniteDepot>(level.transform, "KoroniteDepot", new Vector3(0, -1, 0));
 			foreach (string name in new[] { "KoroniteTank1", "KoroniteTank2", "KoroniteTank3", "KoroniteDepotStatus", "KoroniteDepotBody" })
@@ -277,7 +277,7 @@ public class MechanismTests
 	public void MusicAndAmbientRegionsPlayTheirSoundsVoicesQueueByPriorityAndPoolLimitsInstances()
 	{
 		MusicRegion region = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			Node<EnvSoundRegion>(level.transform, "EnvSoundRegion", cShip).aSound = EnvSoundControl.eSound.kWaterfall;
 			region = Node<MusicRegion>(level.transform, "MusicRegion", cShip);
@@ -337,7 +337,7 @@ public class MechanismTests
 		GlassContainer glass = null;
 		GameObject overlay = null;
 		ShrinkPlant plant = null;
-		OpenLevel(1, level =>
+		Play.OpenLevel(1, level =>
 		{
 			overlay = Node(level.transform, "Overlay", new Vector3(0, 0, -1), typeof(Renderer));
 			Node<OverlayRegion>(level.transform, "OverlayRegion", cShip).aOverlayList[0] = overlay.AddComponent<Overlay>();
@@ -386,28 +386,6 @@ public class MechanismTests
 	}
 
 	// ---- The level frame and placed parts ----
-
-	/// A fresh engine at level n (1-based) with the content placed under the level root before it wakes up.
-	static void OpenLevel(int n, Action<GameObject> content)
-	{
-		EngineHost.Reset();
-		EngineHost.SetDataPath(Play.NewDataFolder());
-		EngineHost.SetScreen(1280, 720);
-		PlayerPrefs.SetInt("LID", n - 1);
-		PlayerPrefs.Save();
-		EngineHost.SceneSetup = name =>
-		{
-			if (name.StartsWith("Level"))
-			{
-				LevelScene.Setup(name, content);
-			}
-			else
-			{
-				Scenes.Setup(name);
-			}
-		};
-		EngineHost.LoadScene("Level" + n);
-	}
 
 	static Activator PlaceReactor(Transform parent, Vector3 pos, int energyID)
 	{

@@ -6,20 +6,6 @@ using Xunit;
 /// set-up, with clicks at the pixels where its buttons are drawn (origin bottom-left).
 public class MenuScreenTests
 {
-	/// A data folder holding these saved values (key, int value, ...), as a game that got so far; GlobalData reads
-	/// them in its Awake.
-	static string Saved(params object[] keysAndValues)
-	{
-		string dataPath = Play.NewDataFolder();
-		EngineHost.SetDataPath(dataPath);
-		for (int i = 0; i < keysAndValues.Length; i += 2)
-		{
-			PlayerPrefs.SetInt((string)keysAndValues[i], (int)keysAndValues[i + 1]);
-		}
-		PlayerPrefs.Save();
-		return dataPath;
-	}
-
 	/// Opens the scene and waits until it has faded in and takes clicks.
 	static void OpenShown(string scene, string dataPath = null)
 	{
@@ -122,7 +108,7 @@ public class MenuScreenTests
 	public void ChronicleSelectionOpensAnUnlockedChronicleOnly()
 	{
 		// Level 12 solved: the first Narul archive page is found, the elder archive not yet.
-		OpenShown("ChronicleSelection", Saved("DLevel1HLS", 11));
+		OpenShown("ChronicleSelection", Play.Saved("DLevel1HLS", 11));
 		Play.Click(940, 276);
 		EngineHost.Run(1.5f);
 		Assert.Equal("ChronicleSelection", EngineHost.CurrentScene);
@@ -137,7 +123,7 @@ public class MenuScreenTests
 	public void ChroniclesPagesThroughTheFoundPagesAndSavesThemViewed()
 	{
 		// Level 17 solved: two archive pages are found, and the archive has one page more.
-		OpenShown("Chronicles", Saved("DLevel1HLS", 16, "CS", (int)Defines.eChronicles.kNarulApo));
+		OpenShown("Chronicles", Play.Saved("DLevel1HLS", 16, "CS", (int)Defines.eChronicles.kNarulApo));
 		Assert.Equal(3, PlayerPrefs.GetInt("DLevel1NAPV"));
 		Assert.True(Shows("We are the Narul, and these are the last words of our cities."));
 
@@ -161,7 +147,7 @@ public class MenuScreenTests
 	public void MissionsPagesThroughTheUnlockedMissionsAndOpensTheBriefing()
 	{
 		// Level 6 solved: up to mission 7 is open; the last played was level 6.
-		OpenShown("Missions", Saved("DLevel1HLS", 5, "LID", 5));
+		OpenShown("Missions", Play.Saved("DLevel1HLS", 5, "LID", 5));
 		Assert.True(Shows("3 \"Three Colours\""));
 		// Mission 8 is locked.
 		Play.Click(1090, 360);
@@ -177,7 +163,7 @@ public class MenuScreenTests
 	[Fact]
 	public void BriefingShowsTheMissionAndStartsLoadingIt()
 	{
-		OpenShown("Briefing", Saved("LID", 5));
+		OpenShown("Briefing", Play.Saved("LID", 5));
 		Assert.True(Shows("The scanners show rich veins further down. Gather 2,500 units of koronite."));
 
 		Play.Click(490, 60);
@@ -188,7 +174,7 @@ public class MenuScreenTests
 	[Fact]
 	public void LoadLevelShowsAHintAndLoadsTheLevel()
 	{
-		Play.Open("LoadLevel", Saved("LID", 5, "HID", 0));
+		Play.Open("LoadLevel", Play.Saved("LID", 5, "HID", 0));
 		EngineHost.Step();
 		Assert.True(Shows("Hint  " + Defines.hint[Defines.hintAssignment[5, 1]]));
 
@@ -202,7 +188,7 @@ public class MenuScreenTests
 	public void JukeboxPlaysAnUnlockedTrackAndSavesItAndTheLoopMode()
 	{
 		// Level 2 solved: two tracks are open.
-		OpenShown("Jukebox", Saved("DLevel1HLS", 1));
+		OpenShown("Jukebox", Play.Saved("DLevel1HLS", 1));
 		Assert.Equal(2, PlayerPrefs.GetInt("JBPV"));
 		Play.Click(940, 375);
 		// The third track is locked.
@@ -223,7 +209,7 @@ public class MenuScreenTests
 	public void ArtifactsInstallsACompleteArtifactOnly()
 	{
 		// Both fragments of the first artifact, none of the second.
-		OpenShown("Artifacts", Saved("DLevel1A00", 1, "DLevel1A01", 1));
+		OpenShown("Artifacts", Play.Saved("DLevel1A00", 1, "DLevel1A01", 1));
 		Play.Click(490, 75);
 		Assert.Equal(1, PlayerPrefs.GetInt("DLevel1KI"));
 
@@ -266,7 +252,7 @@ public class MenuScreenTests
 	public void EventShowsTheUnlockThenStatisticsAndGoesOn(int unlock, string scene)
 	{
 		// Event 12: a jukebox track unlocked; event 15: normal mode completed.
-		OpenShown("Event", Saved("E" + unlock, 1));
+		OpenShown("Event", Play.Saved("E" + unlock, 1));
 		Assert.True(Shows("aTexEvents"));
 		EngineHost.Run(3f);
 		Assert.True(Shows("EASY MODE PROGRESS"));
@@ -297,7 +283,7 @@ public class MenuScreenTests
 		// 30 koronite, and all the damage the level allows.
 		int factor = Defines.difficultyScoreFactor[(int)GlobalData.eDifficulty.kNormal];
 		int maxDamage = new LevelData().mLevelArray[level].maxDamage;
-		OpenShown("Score", Saved("LID", level, "K", 30, "DT", maxDamage));
+		OpenShown("Score", Play.Saved("LID", level, "K", 30, "DT", maxDamage));
 		// A touch held speeds the tally up.
 		EngineHost.SetTouches(new Vector2(10, 10));
 		EngineHost.Run(3f);
@@ -325,7 +311,7 @@ public class MenuScreenTests
 	public void DebriefingPagesThroughTheTritonLogAndGoesToMissions()
 	{
 		// After mission 2 (level 6), with level 6 the highest solved.
-		OpenShown("Debriefing", Saved("DLevel1HLS", 5, "LID", 5, "PS", (int)Defines.eScenes.kScore));
+		OpenShown("Debriefing", Play.Saved("DLevel1HLS", 5, "LID", 5, "PS", (int)Defines.eScenes.kScore));
 		Assert.True(Shows("Mission 2 \"Deep Veins\"  The veins were as rich as promised."));
 		Play.Click(190, 360);
 		Assert.True(Shows("Mission 1 \"Into the Dark\"  A fine start."));

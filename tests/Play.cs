@@ -34,6 +34,44 @@ static class Play
 		EngineHost.LoadScene(scene);
 	}
 
+	/// A new data folder whose save data holds these int values (key, value, key, value...).
+	public static string Saved(params object[] keysAndValues)
+	{
+		string dataPath = NewDataFolder();
+		EngineHost.SetDataPath(dataPath);
+		for (int i = 0; i < keysAndValues.Length; i += 2)
+		{
+			PlayerPrefs.SetInt((string)keysAndValues[i], (int)keysAndValues[i + 1]);
+		}
+		PlayerPrefs.Save();
+		return dataPath;
+	}
+
+	/// A fresh engine with level n loaded as LoadLevel loads it (its number saved), content placed into the
+	/// level's frame before LevelBuilder wakes; the scenes it goes on to are set up as the start does.
+	public static string OpenLevel(int n, Action<GameObject> content = null, string dataPath = null)
+	{
+		dataPath = dataPath ?? NewDataFolder();
+		EngineHost.Reset();
+		EngineHost.SetDataPath(dataPath);
+		EngineHost.SetScreen(1280, 720);
+		PlayerPrefs.SetInt("LID", n - 1);
+		PlayerPrefs.Save();
+		EngineHost.SceneSetup = name =>
+		{
+			if (name.StartsWith("Level"))
+			{
+				LevelScene.Setup(name, content);
+			}
+			else
+			{
+				Scenes.Setup(name);
+			}
+		};
+		EngineHost.LoadScene("Level" + n);
+		return dataPath;
+	}
+
 	/// Steps frames until the scene named is loaded; false after maxSeconds.
 	public static bool Until(string scene, float maxSeconds = 20f)
 	{

@@ -123,14 +123,7 @@ public class StartTests
 	/// The main menu of a player who chose Normal and solved the training levels, so that no button is dimmed.
 	static void OpenMainMenu()
 	{
-		string dataPath = Play.NewDataFolder();
-		EngineHost.Reset();
-		EngineHost.SetDataPath(dataPath);
-		PlayerPrefs.SetInt("IDC", 1);
-		PlayerPrefs.SetInt("DLevel", 1);
-		PlayerPrefs.SetInt("DLevel1HLS", Defines.numTrainingLevel);
-		PlayerPrefs.Save();
-		Play.Open("MainMenu", dataPath);
+		Play.Open("MainMenu", Play.Saved("IDC", 1, "DLevel", 1, "DLevel1HLS", Defines.numTrainingLevel));
 	}
 
 	/// A click once the screen has faded in.
