@@ -25,7 +25,7 @@ public class GatheringTests
 		GameControl game = Play.Find<GameControl>("GameControl");
 
 		// Five units a step from the nearest crystal in turn (20 + 20 + 500 take 108 steps); the koronite beside it.
-		Steps(70);
+		Play.Steps(70);
 		int[] goals = game.GetGoalState();
 		int max;
 		Assert.Equal(500, goals[(int)LevelData.eGoal.kCrystalliteRed]);
@@ -40,7 +40,7 @@ public class GatheringTests
 		Assert.Equal("+1,000", GameObject.Find("ScorePopup(Clone)").GetComponent<TextMesh>().text);
 
 		// The emptied crystal shrinks away; the HUD counts the score up and shows the tanks after their delay.
-		Steps(110);
+		Play.Steps(110);
 		Assert.Equal(Vector3.zero, red.transform.localScale);
 		Assert.Equal("1,000", Play.Find<TextMesh>("ScoreText").text);
 		// Half the red tank: six of its twelve segments lit.
@@ -67,7 +67,7 @@ public class GatheringTests
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 		GameControl game = Play.Find<GameControl>("GameControl");
 
-		Steps(2);
+		Play.Steps(2);
 		int[] goals = game.GetGoalState();
 		Assert.Equal(1, goals[(int)LevelData.eGoal.kFossil]);
 		Assert.Equal(1, goals[(int)LevelData.eGoal.kMasterFossil]);
@@ -82,7 +82,7 @@ public class GatheringTests
 		Assert.Contains(EngineHost.GuiRecord, line => line.StartsWith("Label ") && line.EndsWith(" DNA extracted from fossil (1/3)"));
 
 		// Each fades out and is gone after its animation.
-		Steps(100);
+		Play.Steps(100);
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(Fossil)));
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(MasterFossil)));
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(Artifact)));
@@ -118,14 +118,14 @@ public class GatheringTests
 		ship.ChangeEnergy(-60f);
 
 		// The plant gives half a unit a step until its 20 are used up; the cable without power gives nothing.
-		Steps(60);
+		Play.Steps(60);
 		float energy = ship.GetEnergy();
 		Assert.InRange(energy, 60f, 62f);
 		Assert.Equal(1000f, plant.GetDistance(ship.GetShipPosition()));
 
 		// Once its reactor powers it, the cable fills the ship up to the top.
 		cable.aHasEnergy = true;
-		Steps(120);
+		Play.Steps(120);
 		Assert.Equal(100f, ship.GetEnergy());
 		Assert.Equal("100", display.text);
 	}
@@ -189,26 +189,26 @@ public class GatheringTests
 			Node(mine.transform, "LimpetMineGeo", mine.transform.position);
 		});
 		GameControl game = Play.Find<GameControl>("GameControl");
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 
 		// Let go before the shield is full: the charge drains away without a burst.
 		EngineHost.HoldKey(KeyCode.Space, true);
-		Steps(15);
+		Play.Steps(15);
 		EngineHost.HoldKey(KeyCode.Space, false);
-		Steps(30);
+		Play.Steps(30);
 		Assert.True(rock != null);
 		Assert.True(mine != null);
 
 		// Full after about 56 steps; released, the burst grows from the ship.
 		EngineHost.HoldKey(KeyCode.Space, true);
-		Steps(40);
+		Play.Steps(40);
 		EngineHost.HoldKey(KeyCode.Space, false);
-		Steps(20);
+		Play.Steps(20);
 		Assert.True(rock == null);
 		Assert.True(mine != null);
 
 		// The mine, set off by the burst, flies at the ship and blows up.
-		Steps(60);
+		Play.Steps(60);
 		Assert.True(mine == null);
 		int[] goals = game.GetGoalState();
 		Assert.Equal(1, goals[(int)LevelData.eGoal.kMine]);
@@ -230,9 +230,9 @@ public class GatheringTests
 		});
 
 		// The first ping goes out 1.2 s in and reaches 1.5 after 0.9 s more.
-		Steps(60);
+		Play.Steps(60);
 		Assert.Equal(HollowRock.eState.kHidden, near.aState);
-		Steps(5);
+		Play.Steps(5);
 		Assert.Equal(HollowRock.eState.kFound, near.aState);
 		Assert.Equal(HollowRock.eState.kHidden, far.aState);
 		Transform marker = Assert.Single(Named("Marker(Clone)"));
@@ -240,7 +240,7 @@ public class GatheringTests
 		Assert.True(marker.Find("MarkerPlaneA").gameObject.activeInHierarchy);
 
 		// The next ping finds nothing new.
-		Steps(100);
+		Play.Steps(100);
 		Assert.Single(Named("Marker(Clone)"));
 		Assert.Equal(HollowRock.eState.kHidden, far.aState);
 	}
@@ -259,25 +259,25 @@ public class GatheringTests
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 		GameControl game = Play.Find<GameControl>("GameControl");
 
-		Steps(2);
+		Play.Steps(2);
 		Assert.Equal(1, ship.GetNumTDrones());
 		// The box flies into the ship and is credited once its animation ends.
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		Assert.Empty(GameObject.FindObjectsOfType(typeof(TDroneBox)));
 		Assert.Equal(1, game.GetGoalState()[(int)LevelData.eGoal.kTDrone]);
 		Assert.Equal(Defines.scoreTDrone * cScoreFactor, game.GetScore());
 
 		// Held for 3.7 s the button locks the target and launches the drone.
 		EngineHost.HoldKey(KeyCode.T, true);
-		Steps(110);
+		Play.Steps(110);
 		Assert.Equal(1, ship.GetNumTDrones());
-		Steps(5);
+		Play.Steps(5);
 		Assert.Equal(0, ship.GetNumTDrones());
 		EngineHost.HoldKey(KeyCode.T, false);
 		Assert.True(GameObject.Find("TDrone(Clone)").activeSelf);
 
 		// It flies to the mine and its blast sets the mine off at once.
-		Steps(90);
+		Play.Steps(90);
 		Assert.True(mine == null);
 		Assert.Equal(1, game.GetGoalState()[(int)LevelData.eGoal.kLimpetMine]);
 		Assert.Equal((Defines.scoreTDrone + Defines.scoreMine) * cScoreFactor, game.GetScore());
@@ -308,7 +308,7 @@ public class GatheringTests
 		Texture2D fog = (Texture2D)map.renderer.material.GetTexture("_AlphaTex");
 		Assert.Equal(0.1f, fog.GetPixel(8, 8).a, 3);
 		Assert.Equal(0f, fog.GetPixel(4, 4).a);
-		Steps(29);
+		Play.Steps(29);
 		Assert.True(fog.GetPixel(8, 8).a > 0.1f);
 		Assert.Equal(0f, fog.GetPixel(4, 4).a);
 
@@ -324,11 +324,11 @@ public class GatheringTests
 		Assert.Contains("aTexKoroniteDepot", shown);
 
 		// Flown into the region, its pointer goes once the one on show has had its second; the depot's stays.
-		Steps(cWarmUpFrames - 90);
+		Play.Steps(cWarmUpFrames - 90);
 		EngineHost.SetTouches(new Vector2(290, 150));
-		Steps(30);
+		Play.Steps(30);
 		EngineHost.SetTouches();
-		Steps(30);
+		Play.Steps(30);
 		shown.Clear();
 		for (int i = 0; i < 60; i++)
 		{
@@ -347,7 +347,7 @@ public class GatheringTests
 			Node<Fossil>(level.transform, "Fossil", new Vector3(2f, 0f, 0f), typeof(Renderer)).aGlobalEnable = true;
 		});
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		// Level 11: gather 2.200 units of koronite, collect 3 DNA probes.
 		Assert.Equal("2.200", Play.Find<TextMesh>("ObjectiveText1").text);
 		Assert.Equal("3", Play.Find<TextMesh>("ObjectiveText2").text);
@@ -380,7 +380,7 @@ public class GatheringTests
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 		GameControl game = Play.Find<GameControl>("GameControl");
 
-		Steps(100);
+		Play.Steps(100);
 		int max;
 		Assert.Equal(0, ship.GetCrystalRed(out max));
 		Assert.Equal(0, ship.GetKoronite(out max));
@@ -396,14 +396,6 @@ public class GatheringTests
 	static void OpenLevel(int n, Action<GameObject> content)
 	{
 		Play.OpenLevel(n, content, Play.Saved("DLevel", (int)GlobalData.eDifficulty.kNormal));
-	}
-
-	static void Steps(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			EngineHost.Step();
-		}
 	}
 
 	static Crystal PlaceCrystal(Transform parent, Vector3 pos, Crystal.eCrystalType type, int resource)
@@ -468,13 +460,6 @@ public class GatheringTests
 
 	static GameObject Node(Transform parent, string name, Vector3 pos, params Type[] components)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.position = pos;
-		foreach (Type type in components)
-		{
-			go.AddComponent(type);
-		}
-		return go;
+		return Play.Place(name, parent, pos, components);
 	}
 }

@@ -32,7 +32,7 @@ public class HazardTests : IDisposable
 	{
 		// The gas plant shivers and the spore flies: their blasts fall off with the distance at the time.
 		GasPlant gas = null;
-		ShipControl ship = Open(kEasy, level => gas = Make("GasPlant", level.transform, Vector3.zero, typeof(GasPlant)).GetComponent<GasPlant>());
+		ShipControl ship = Open(kEasy, level => gas = Play.Place("GasPlant", level.transform, Vector3.zero, typeof(GasPlant)).GetComponent<GasPlant>());
 		Vector3 at = Vector3.zero;
 		float loss = Loss(ship, 30, () => at = gas.GetPosition());
 		Assert.Equal((1f - (ship.GetShipPosition() - at).magnitude / 2f) * Defines.gasPlantDamage[kEasy], loss, 3);
@@ -40,8 +40,8 @@ public class HazardTests : IDisposable
 		Spore spore = null;
 		ship = Open(kEasy, level =>
 		{
-			Transform plant = Make("Spore", level.transform, Vector3.zero).transform;
-			Make("SporePlantBall", plant, Vector3.zero);
+			Transform plant = Play.Place("Spore", level.transform, Vector3.zero).transform;
+			Play.Place("SporePlantBall", plant, Vector3.zero);
 			spore = plant.gameObject.AddComponent<Spore>();
 		});
 		loss = Loss(ship, 100, () => at = spore.GetPosition());
@@ -50,18 +50,18 @@ public class HazardTests : IDisposable
 		// The acid plants take energy on every step inside their cloud.
 		ship = Open(kEasy, level =>
 		{
-			Transform plant = Make("AcidCloudPlant", level.transform, Vector3.zero).transform;
-			Make("Knot", plant, Vector3.zero);
-			Make("Body", plant, Vector3.zero, typeof(Renderer));
+			Transform plant = Play.Place("AcidCloudPlant", level.transform, Vector3.zero).transform;
+			Play.Place("Knot", plant, Vector3.zero);
+			Play.Place("Body", plant, Vector3.zero, typeof(Renderer));
 			plant.gameObject.AddComponent<AcidCloudPlant>();
 		});
 		Assert.Equal(Defines.acidCloudDamage[kEasy], Loss(ship, 5), 3);
 
 		ship = Open(kEasy, level =>
 		{
-			Transform plant = Make("AcidPuffPlant", level.transform, Vector3.zero).transform;
-			Make("DamageArea", Make("EmitPos", plant, Vector3.zero).transform, Vector3.zero);
-			Make("Tube", plant, Vector3.zero, typeof(Renderer));
+			Transform plant = Play.Place("AcidPuffPlant", level.transform, Vector3.zero).transform;
+			Play.Place("DamageArea", Play.Place("EmitPos", plant, Vector3.zero).transform, Vector3.zero);
+			Play.Place("Tube", plant, Vector3.zero, typeof(Renderer));
 			plant.gameObject.AddComponent<AcidPuffPlant>();
 		});
 		Assert.Equal(Defines.acidPuffDamage[kEasy], Loss(ship, 40), 3);
@@ -72,10 +72,10 @@ public class HazardTests : IDisposable
 	{
 		ShipControl ship = Open(kNormal, level =>
 		{
-			Rockfall rockfall = Make("Rockfall", level.transform, new Vector3(0f, 0.3f, 0f), typeof(Rockfall)).GetComponent<Rockfall>();
+			Rockfall rockfall = Play.Place("Rockfall", level.transform, new Vector3(0f, 0.3f, 0f), typeof(Rockfall)).GetComponent<Rockfall>();
 			// A box of size zero: the rock falls from its centre.
 			rockfall.transform.localScale = Vector3.zero;
-			RockfallRegion region = Make("RockfallRegion", level.transform, Vector3.zero, typeof(RockfallRegion)).GetComponent<RockfallRegion>();
+			RockfallRegion region = Play.Place("RockfallRegion", level.transform, Vector3.zero, typeof(RockfallRegion)).GetComponent<RockfallRegion>();
 			region.aOnce = true;
 			region.aRockfalls = new[] { new RockfallRegion.sRockfall { rockfall = rockfall, numRocks = 1, emissionDuration = 0f } };
 		});
@@ -83,11 +83,11 @@ public class HazardTests : IDisposable
 
 		ship = Open(kNormal, level =>
 		{
-			Transform spike = Make("IceSpike", level.transform, Vector3.zero).transform;
-			Transform main = Make("MainSpike", spike, Vector3.zero).transform;
-			Make("IceSpike", main, Vector3.zero);
-			Make("IceSpikeCore", main, Vector3.zero);
-			Make("LinkedSpikes", spike, Vector3.zero);
+			Transform spike = Play.Place("IceSpike", level.transform, Vector3.zero).transform;
+			Transform main = Play.Place("MainSpike", spike, Vector3.zero).transform;
+			Play.Place("IceSpike", main, Vector3.zero);
+			Play.Place("IceSpikeCore", main, Vector3.zero);
+			Play.Place("LinkedSpikes", spike, Vector3.zero);
 			spike.gameObject.AddComponent<IceSpike>();
 		});
 		Assert.Equal(Defines.iceSpikeDamage[kNormal], Loss(ship, 5), 3);
@@ -97,7 +97,7 @@ public class HazardTests : IDisposable
 		GameObject bolder = null;
 		ship = Open(kNormal, level =>
 		{
-			bolder = Make("Bolder", Make("Bolders", level.transform, Vector3.zero).transform, new Vector3(0.5f, 0f, 0f), typeof(Bolder));
+			bolder = Play.Place("Bolder", Play.Place("Bolders", level.transform, Vector3.zero).transform, new Vector3(0.5f, 0f, 0f), typeof(Bolder));
 			bolder.layer = 9;
 		});
 		EngineHost.Run(0.4f);
@@ -111,10 +111,10 @@ public class HazardTests : IDisposable
 		// The discharger opens at once and lets its plasma sphere go 0.4 above it: at the ship.
 		ShipControl ship = Open(kHard, level =>
 		{
-			GameObject discharger = Make("Discharger", level.transform, new Vector3(0f, -0.4f, 0f));
+			GameObject discharger = Play.Place("Discharger", level.transform, new Vector3(0f, -0.4f, 0f));
 			foreach (string arm in new[] { "A", "B", "C", "D", "E", "F" })
 			{
-				Make("DischargerArm" + arm, discharger.transform, discharger.transform.position, typeof(Renderer));
+				Play.Place("DischargerArm" + arm, discharger.transform, discharger.transform.position, typeof(Renderer));
 			}
 			discharger.AddComponent<Discharger>().aTimeOffset = 2.5f;
 		});
@@ -122,15 +122,15 @@ public class HazardTests : IDisposable
 
 		ship = Open(kHard, level =>
 		{
-			GameObject barrier = Make("LaserBarrier", level.transform, Vector3.zero);
-			Make("ToggleU", Make("Upper", barrier.transform, Vector3.zero).transform, new Vector3(0f, 2f, 0f), typeof(Renderer));
-			Transform lower = Make("Lower", barrier.transform, Vector3.zero).transform;
-			Make("ToggleL", lower, new Vector3(0f, -2f, 0f), typeof(Renderer));
-			Make("Laser", lower, Vector3.zero, typeof(Renderer));
+			GameObject barrier = Play.Place("LaserBarrier", level.transform, Vector3.zero);
+			Play.Place("ToggleU", Play.Place("Upper", barrier.transform, Vector3.zero).transform, new Vector3(0f, 2f, 0f), typeof(Renderer));
+			Transform lower = Play.Place("Lower", barrier.transform, Vector3.zero).transform;
+			Play.Place("ToggleL", lower, new Vector3(0f, -2f, 0f), typeof(Renderer));
+			Play.Place("Laser", lower, Vector3.zero, typeof(Renderer));
 			LaserBarrier script = barrier.AddComponent<LaserBarrier>();
 			script.aKeepActive = true;
 			script.aTriggered = false;
-			LaserBarrierRegion region = Make("LaserBarrierRegion", level.transform, Vector3.zero, typeof(LaserBarrierRegion)).GetComponent<LaserBarrierRegion>();
+			LaserBarrierRegion region = Play.Place("LaserBarrierRegion", level.transform, Vector3.zero, typeof(LaserBarrierRegion)).GetComponent<LaserBarrierRegion>();
 			region.aLaserBarrier = new[] { new LaserBarrierRegion.sLaserBarrier { laserBarrier = script } };
 		});
 		Assert.Equal(50f, Loss(ship, 5), 3);
@@ -138,8 +138,8 @@ public class HazardTests : IDisposable
 		RadiationRegion radiation = null;
 		ship = Open(kHard, level =>
 		{
-			Make("Radiation", level.transform, Vector3.zero, typeof(Radiation));
-			radiation = Make("RadiationRegion", level.transform, Vector3.zero, typeof(RadiationRegion)).GetComponent<RadiationRegion>();
+			Play.Place("Radiation", level.transform, Vector3.zero, typeof(Radiation));
+			radiation = Play.Place("RadiationRegion", level.transform, Vector3.zero, typeof(RadiationRegion)).GetComponent<RadiationRegion>();
 		});
 		// A step's share of the region's damage per second, once the radiation's delay of two seconds is over.
 		Assert.Equal(radiation.aDPSCore * Time.fixedDeltaTime, Loss(ship, 110), 3);
@@ -153,9 +153,9 @@ public class HazardTests : IDisposable
 		ShipControl ship = Open(kNormal, level =>
 		{
 			Vector3 gunAt = new Vector3(-3f, 0f, 0f);
-			GameObject gun = Make("PlasmaGun", level.transform, gunAt);
-			Transform head = Make("Head", Make("Gun", Make("PlasmaGunTrs", gun.transform, gunAt).transform, gunAt).transform, gunAt).transform;
-			Make("Glow", head, gunAt, typeof(Renderer));
+			GameObject gun = Play.Place("PlasmaGun", level.transform, gunAt);
+			Transform head = Play.Place("Head", Play.Place("Gun", Play.Place("PlasmaGunTrs", gun.transform, gunAt).transform, gunAt).transform, gunAt).transform;
+			Play.Place("Glow", head, gunAt, typeof(Renderer));
 			gun.AddComponent<PlasmaGun>();
 		});
 		GameObject projectile = UnityEngine.Object.Instantiate(LAUX.FindGameObjectFullPath("/SourceObjects/PlasmaProjectile"), new Vector3(-0.3f, 0f, 0f), Quaternion.identity) as GameObject;
@@ -170,13 +170,13 @@ public class HazardTests : IDisposable
 		PatrolDrone drone = null;
 		ship = Open(kNormal, level =>
 		{
-			drone = Make("PatrolDrone", level.transform, Vector3.zero).AddComponent<PatrolDrone>();
+			drone = Play.Place("PatrolDrone", level.transform, Vector3.zero).AddComponent<PatrolDrone>();
 			foreach (string part in new[] { "DroneHead", "DroneTail", "DroneFlame" })
 			{
-				Make(part, drone.transform, Vector3.zero, typeof(Renderer));
+				Play.Place(part, drone.transform, Vector3.zero, typeof(Renderer));
 			}
 			drone.aPathObj = Path(level.transform, Vector3.zero, new Vector3(5f, 0f, 0f));
-			PatrolDroneRegion region = Make("PatrolDroneRegion", level.transform, Vector3.zero, typeof(PatrolDroneRegion)).GetComponent<PatrolDroneRegion>();
+			PatrolDroneRegion region = Play.Place("PatrolDroneRegion", level.transform, Vector3.zero, typeof(PatrolDroneRegion)).GetComponent<PatrolDroneRegion>();
 			region.aPatrolDrones = new[] { drone };
 		});
 		Vector3 at = Vector3.zero;
@@ -187,10 +187,10 @@ public class HazardTests : IDisposable
 		GameObject roller = null;
 		ship = Open(kNormal, level =>
 		{
-			roller = Make("PathRoller", Make("Rollers", level.transform, Vector3.zero).transform, Vector3.zero);
+			roller = Play.Place("PathRoller", Play.Place("Rollers", level.transform, Vector3.zero).transform, Vector3.zero);
 			roller.layer = 9;
 			roller.AddComponent<PathRoller>().aPathObj = Path(level.transform, new Vector3(-3f, 0f, 0f), Vector3.zero);
-			PathRollerRegion region = Make("PathRollerRegion", level.transform, Vector3.zero, typeof(PathRollerRegion)).GetComponent<PathRollerRegion>();
+			PathRollerRegion region = Play.Place("PathRollerRegion", level.transform, Vector3.zero, typeof(PathRollerRegion)).GetComponent<PathRollerRegion>();
 			region.aPathRoller = new[] { new PathRollerRegion.sPathRoller { pathRoller = roller.GetComponent<PathRoller>() } };
 		});
 		EngineHost.Run(0.2f);
@@ -200,14 +200,14 @@ public class HazardTests : IDisposable
 		GameObject rock = null;
 		ship = Open(kNormal, level =>
 		{
-			GameObject blocker = Make("Blocker", level.transform, Vector3.zero);
-			rock = Make("Rock", Make("BlockerGrp", blocker.transform, new Vector3(0f, 3f, 0f)).transform, new Vector3(0f, 3f, 0f));
+			GameObject blocker = Play.Place("Blocker", level.transform, Vector3.zero);
+			rock = Play.Place("Rock", Play.Place("BlockerGrp", blocker.transform, new Vector3(0f, 3f, 0f)).transform, new Vector3(0f, 3f, 0f));
 			rock.layer = 9;
-			Make("TargetPosition", blocker.transform, Vector3.zero);
+			Play.Place("TargetPosition", blocker.transform, Vector3.zero);
 			Blocker script = blocker.AddComponent<Blocker>();
-			script.aSourceParticle = Make("SourceParticle", blocker.transform, new Vector3(0f, 3f, 0f)).transform;
-			script.aTargetParticle = Make("TargetParticle", blocker.transform, Vector3.zero).transform;
-			BlockerRegion region = Make("BlockerRegion", level.transform, Vector3.zero, typeof(BlockerRegion)).GetComponent<BlockerRegion>();
+			script.aSourceParticle = Play.Place("SourceParticle", blocker.transform, new Vector3(0f, 3f, 0f)).transform;
+			script.aTargetParticle = Play.Place("TargetParticle", blocker.transform, Vector3.zero).transform;
+			BlockerRegion region = Play.Place("BlockerRegion", level.transform, Vector3.zero, typeof(BlockerRegion)).GetComponent<BlockerRegion>();
 			region.aBlocker = new[] { new BlockerRegion.sBlocker { blocker = script } };
 		});
 		EngineHost.Run(1f);
@@ -222,16 +222,16 @@ public class HazardTests : IDisposable
 		{
 			// A level with an earthquake region has the earthquake on its GameControl.
 			GameObject.Find("GameControl").AddComponent<Earthquake>();
-			EarthquakeRegion quake = Make("EarthquakeRegion", level.transform, Vector3.zero, typeof(EarthquakeRegion)).GetComponent<EarthquakeRegion>();
+			EarthquakeRegion quake = Play.Place("EarthquakeRegion", level.transform, Vector3.zero, typeof(EarthquakeRegion)).GetComponent<EarthquakeRegion>();
 			quake.aTriggerMode = EarthquakeRegion.eTriggerMode.kOnce;
 			quake.aInitialDelay = 0f;
 
-			GameObject explo = Make("SeismicExplo", level.transform, new Vector3(3f, 0f, 0f));
-			Make("MarkerPlane", Make("SeismicExploMarker", explo.transform, explo.transform.position).transform, explo.transform.position, typeof(Renderer));
-			target = Make("Rock", level.transform, new Vector3(3f, 1f, 0f));
+			GameObject explo = Play.Place("SeismicExplo", level.transform, new Vector3(3f, 0f, 0f));
+			Play.Place("MarkerPlane", Play.Place("SeismicExploMarker", explo.transform, explo.transform.position).transform, explo.transform.position, typeof(Renderer));
+			target = Play.Place("Rock", level.transform, new Vector3(3f, 1f, 0f));
 			SeismicExplo script = explo.AddComponent<SeismicExplo>();
 			script.aTargetObjects = new[] { new SeismicExplo.sTargetObject { obj = target } };
-			SeismicExploRegion region = Make("SeismicExploRegion", level.transform, Vector3.zero, typeof(SeismicExploRegion)).GetComponent<SeismicExploRegion>();
+			SeismicExploRegion region = Play.Place("SeismicExploRegion", level.transform, Vector3.zero, typeof(SeismicExploRegion)).GetComponent<SeismicExploRegion>();
 			region.aSeismicExplo = new[] { new SeismicExploRegion.sSeismicExplo { seismicExplo = script } };
 		});
 
@@ -249,7 +249,7 @@ public class HazardTests : IDisposable
 		Assert.True(target == null);
 		Assert.Equal(Defines.energyGatherMax, ship.GetEnergy());
 
-		ship = Open(kNormal, level => Make("WindPlane", Make("WindRegion", level.transform, Vector3.zero, typeof(WindRegion)).transform, Vector3.zero, typeof(Renderer)));
+		ship = Open(kNormal, level => Play.Place("WindPlane", Play.Place("WindRegion", level.transform, Vector3.zero, typeof(WindRegion)).transform, Vector3.zero, typeof(Renderer)));
 		EngineHost.Run(0.6f);
 		Assert.True(ship.GetShipPosition().y < -0.1f, "ship at " + ship.GetShipPosition());
 		Assert.Equal(Defines.energyGatherMax, ship.GetEnergy());
@@ -281,7 +281,7 @@ public class HazardTests : IDisposable
 		{
 			limpet = Limpet(level.transform, new Vector3(-2.05f, 0f, 0f));
 			proximity = Proximity(level.transform, new Vector3(2f, -0.3f, 0f));
-			ProximityMineRegion region = Make("ProximityMineRegion", level.transform, Vector3.zero, typeof(ProximityMineRegion)).GetComponent<ProximityMineRegion>();
+			ProximityMineRegion region = Play.Place("ProximityMineRegion", level.transform, Vector3.zero, typeof(ProximityMineRegion)).GetComponent<ProximityMineRegion>();
 			region.aProximityMines = new[] { proximity };
 		});
 
@@ -341,38 +341,26 @@ public class HazardTests : IDisposable
 
 	static LimpetMine Limpet(Transform parent, Vector3 position)
 	{
-		GameObject mine = Make("LimpetMine", parent, position);
-		Make("LimpetMineGeo", mine.transform, position);
+		GameObject mine = Play.Place("LimpetMine", parent, position);
+		Play.Place("LimpetMineGeo", mine.transform, position);
 		return mine.AddComponent<LimpetMine>();
 	}
 
 	static ProximityMine Proximity(Transform parent, Vector3 position)
 	{
-		GameObject mine = Make("ProximityMine", parent, position);
-		Make("LED", mine.transform, position, typeof(Renderer));
+		GameObject mine = Play.Place("ProximityMine", parent, position);
+		Play.Place("LED", mine.transform, position, typeof(Renderer));
 		return mine.AddComponent<ProximityMine>();
 	}
 
 	/// A path through the points given, each of value 1.
 	static LPath Path(Transform parent, params Vector3[] points)
 	{
-		GameObject path = Make("Path", parent, Vector3.zero);
+		GameObject path = Play.Place("Path", parent, Vector3.zero);
 		for (int i = 0; i < points.Length; i++)
 		{
-			Make("P" + i, path.transform, points[i]);
+			Play.Place("P" + i, path.transform, points[i]);
 		}
 		return path.AddComponent<LPath>();
-	}
-
-	static GameObject Make(string name, Transform parent, Vector3 position, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.position = position;
-		foreach (Type type in components)
-		{
-			go.AddComponent(type);
-		}
-		return go;
 	}
 }

@@ -23,20 +23,20 @@ public class HelperJobTests
 		Transform drone = null;
 		Play.OpenLevel(1, level =>
 		{
-			LPath path = Place("PatrolPath", level.transform, Vector3.zero).AddComponent<LPath>();
+			LPath path = Play.Place("PatrolPath", level.transform, Vector3.zero).AddComponent<LPath>();
 			for (int i = 0; i < points.Length; i++)
 			{
-				Place("Point" + i, path.transform, points[i]);
+				Play.Place("Point" + i, path.transform, points[i]);
 			}
-			GameObject droneObj = Place("PatrolDrone", level.transform, Vector3.zero);
-			Place("DroneHead", droneObj.transform, Vector3.zero, typeof(Renderer));
-			Place("DroneTail", droneObj.transform, Vector3.zero, typeof(Renderer));
-			Place("DroneFlame", droneObj.transform, Vector3.zero, typeof(Renderer));
+			GameObject droneObj = Play.Place("PatrolDrone", level.transform, Vector3.zero);
+			Play.Place("DroneHead", droneObj.transform, Vector3.zero, typeof(Renderer));
+			Play.Place("DroneTail", droneObj.transform, Vector3.zero, typeof(Renderer));
+			Play.Place("DroneFlame", droneObj.transform, Vector3.zero, typeof(Renderer));
 			PatrolDrone script = droneObj.AddComponent<PatrolDrone>();
 			script.aPathObj = path;
 			drone = droneObj.transform;
 			// The region at the ship's start sets the drone off.
-			Place("PatrolDroneRegion", level.transform, Vector3.zero).AddComponent<PatrolDroneRegion>().aPatrolDrones = new[] { script };
+			Play.Place("PatrolDroneRegion", level.transform, Vector3.zero).AddComponent<PatrolDroneRegion>().aPatrolDrones = new[] { script };
 		});
 
 		// It starts at the first point, passes each point in turn and stops at the last.
@@ -69,13 +69,13 @@ public class HelperJobTests
 			// The grid is 11 x 11 cells over the map box -50..50; cells whose centre is within 14 of the ship are on.
 			// From the start at x 3.9 the cell centred at x -9.09 is 13.0 away and the one at 18.18 is 14.3 away.
 			level.GetComponent<LevelBuilder>().aShipStartPos.position = new Vector3(3.9f, 0, 0);
-			Transform accel = Place("_Accel", level.transform, Vector3.zero).transform;
-			left = Place("RockLeft", accel, new Vector3(-9, 0, 0), typeof(BoxCollider));
-			right = Place("RockRight", accel, new Vector3(18, 0, 0), typeof(BoxCollider));
+			Transform accel = Play.Place("_Accel", level.transform, Vector3.zero).transform;
+			left = Play.Place("RockLeft", accel, new Vector3(-9, 0, 0), typeof(BoxCollider));
+			right = Play.Place("RockRight", accel, new Vector3(18, 0, 0), typeof(BoxCollider));
 		});
 		Transform ship = GameObject.Find("Ship").transform;
 
-		Steps(81);
+		Play.Steps(81);
 		Assert.True(left.activeSelf);
 		Assert.False(right.activeSelf);
 
@@ -86,7 +86,7 @@ public class HelperJobTests
 			EngineHost.Step();
 		}
 		EngineHost.SetTouches();
-		Steps(10);
+		Play.Steps(10);
 		Assert.False(left.activeSelf);
 		Assert.True(right.activeSelf);
 	}
@@ -99,7 +99,7 @@ public class HelperJobTests
 		Play.OpenLevel(1, level => SensorGroup(level, out sensors, out target));
 
 		// The first sensor is at the ship's start; the ship flies right into the second.
-		Steps(80);
+		Play.Steps(80);
 		EngineHost.SetTouches(new Vector2(290, 150));
 		for (int frame = 0; frame < 90 && !sensors[1].GetState(); frame++)
 		{
@@ -118,7 +118,7 @@ public class HelperJobTests
 		TargetSensor target = null;
 		Play.OpenLevel(1, level => SensorGroup(level, out sensors, out target));
 
-		Steps(30);
+		Play.Steps(30);
 
 		Assert.True(sensors[0].GetState());
 		Assert.False(target.aState);
@@ -129,10 +129,10 @@ public class HelperJobTests
 	{
 		sensors = new[]
 		{
-			Place("SensorA", level.transform, Vector3.zero, typeof(Renderer)).AddComponent<Sensor>(),
-			Place("SensorB", level.transform, new Vector3(1.5f, 0, 0), typeof(Renderer)).AddComponent<Sensor>(),
+			Play.Place("SensorA", level.transform, Vector3.zero, typeof(Renderer)).AddComponent<Sensor>(),
+			Play.Place("SensorB", level.transform, new Vector3(1.5f, 0, 0), typeof(Renderer)).AddComponent<Sensor>(),
 		};
-		target = Place("Target", level.transform, new Vector3(3, 3, 0), typeof(Renderer)).AddComponent<TargetSensor>();
+		target = Play.Place("Target", level.transform, new Vector3(3, 3, 0), typeof(Renderer)).AddComponent<TargetSensor>();
 
 		SensorLogic.sSensorGroup group = new SensorLogic.sSensorGroup();
 		group.aActivationSensors = sensors;
@@ -140,28 +140,8 @@ public class HelperJobTests
 		group.aOpenGates = new Gate[0];
 		group.aCloseGates = new Gate[0];
 		group.aMessage = "";
-		SensorLogic logic = Place("SensorLogic", level.transform, Vector3.zero).AddComponent<SensorLogic>();
+		SensorLogic logic = Play.Place("SensorLogic", level.transform, Vector3.zero).AddComponent<SensorLogic>();
 		logic.aSensorGroups = new[] { group };
 		logic.aDeactivationSensors = new Sensor[0];
-	}
-
-	static GameObject Place(string name, Transform parent, Vector3 position, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.position = position;
-		foreach (Type type in components)
-		{
-			go.AddComponent(type);
-		}
-		return go;
-	}
-
-	static void Steps(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			EngineHost.Step();
-		}
 	}
 }

@@ -18,9 +18,9 @@ public class LevelTests
 		TextMesh region = Play.Find<TextMesh>("ObjectiveText1");
 		TextMesh koronite = Play.Find<TextMesh>("ObjectiveText2");
 
-		Steps(60);
+		Play.Steps(60);
 		Assert.False(ship.GetNavigationControlState());
-		Steps(cWarmUpFrames - 60);
+		Play.Steps(cWarmUpFrames - 60);
 		Assert.True(ship.GetNavigationControlState());
 		// Level 5: explore one region, gather 1.500 units of koronite.
 		Assert.Equal("1", region.text);
@@ -31,18 +31,18 @@ public class LevelTests
 	public void StickFliesTheShipAndTheCameraFollowsATouchBesideItDoesNothing()
 	{
 		Play.OpenLevel(1);
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 		Transform camera = GameObject.Find("ShipCamera").transform;
 		Vector3 start = ship.GetShipPosition();
 		float cameraStart = camera.position.x;
 
 		EngineHost.SetTouches(new Vector2(640, 500));
-		Steps(15);
+		Play.Steps(15);
 		Assert.Equal(start.x, ship.GetShipPosition().x);
 
 		EngineHost.SetTouches(new Vector2(290, 150));
-		Steps(30);
+		Play.Steps(30);
 		Vector3 end = ship.GetShipPosition();
 		Assert.True(end.x > start.x + 1f, "ship x " + start.x + " -> " + end.x);
 		Assert.True(camera.position.x > cameraStart + 0.5f, "camera x " + cameraStart + " -> " + camera.position.x);
@@ -62,14 +62,14 @@ public class LevelTests
 	public void PauseFreezesTheLevelAndResumeGoesOnButtonsWaitForTheFullPause()
 	{
 		Play.OpenLevel(1);
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		ShipControl ship = Play.Find<ShipControl>("GameControl");
 
 		EngineHost.PressKey(KeyCode.P);
-		Steps(5);
+		Play.Steps(5);
 		// Quit while the pause screen still fades in.
 		Play.Click(925, 60);
-		Steps(10);
+		Play.Steps(10);
 		Assert.Equal("Level1", EngineHost.CurrentScene);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(ship.GetNavigationControlState());
@@ -85,10 +85,10 @@ public class LevelTests
 	public void PauseButtonLeavesTheLevel(float buttonX, string scene)
 	{
 		Play.OpenLevel(1);
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		// The pause button in the top right corner.
 		Play.Click(1270, 710);
-		Steps(15);
+		Play.Steps(15);
 		Play.Click(buttonX, 60);
 		Assert.True(Play.Until(scene, 1f));
 	}
@@ -97,10 +97,10 @@ public class LevelTests
 	public void EnergyBelowZeroDestroysTheShipAndSavesALostLevel()
 	{
 		Play.OpenLevel(1);
-		Steps(cWarmUpFrames);
+		Play.Steps(cWarmUpFrames);
 		GameObject body = GameObject.Find("Spacecraft");
 		Play.Find<ShipControl>("GameControl").ChangeEnergy(-200f);
-		Steps(2);
+		Play.Steps(2);
 		Assert.False(body.activeSelf);
 
 		Assert.True(Play.Until("GameOver", 4f));
@@ -114,7 +114,7 @@ public class LevelTests
 	{
 		Play.OpenLevel(5, level => WarpGate(level.transform, Vector3.zero));
 		// The gate runs up for 3 s; the ship waits in it with nothing gathered.
-		Steps(150);
+		Play.Steps(150);
 		Assert.Equal("Level5", EngineHost.CurrentScene);
 		Assert.Contains(EngineHost.GuiRecord, line => line.EndsWith("Primary objective not achieved"));
 
@@ -151,13 +151,5 @@ public class LevelTests
 		bool shieldDown;
 		ship.ControlInfo(out drones, out droneCooldown, out droneMode, out stickDown, out shieldDown);
 		return shieldDown;
-	}
-
-	static void Steps(int frames)
-	{
-		for (int i = 0; i < frames; i++)
-		{
-			EngineHost.Step();
-		}
 	}
 }

@@ -514,14 +514,7 @@ public class MechanismTests
 
 	static GameObject Node(Transform parent, string name, Vector3 pos, params Type[] components)
 	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent;
-		go.transform.localPosition = pos;
-		foreach (Type type in components)
-		{
-			go.AddComponent(type);
-		}
-		return go;
+		return Play.Place(name, parent, parent == null ? pos : parent.TransformPoint(pos), components);
 	}
 
 	/// Sets a field the tests assembly cannot see (the ship's stock of crystals, koronite and DNA probes).

@@ -94,6 +94,27 @@ static class Play
 		EngineHost.Step();
 	}
 
+	public static void Steps(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			EngineHost.Step();
+		}
+	}
+
+	/// An object placed into the scene as a level holds it: a name, a parent, a world position, components.
+	public static GameObject Place(string name, Transform parent, Vector3 position, params Type[] components)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.parent = parent;
+		go.transform.position = position;
+		foreach (Type type in components)
+		{
+			go.AddComponent(type);
+		}
+		return go;
+	}
+
 	public static T Find<T>(string objectName) where T : Component
 	{
 		return GameObject.Find(objectName).GetComponent<T>();
