@@ -21,20 +21,13 @@ public static class LevelScene
 	public static void Setup(string sceneName, Action<GameObject> content)
 	{
 		// Kept from the first scene on; made here only when the level is set up on its own.
-		if (GameObject.Find("DataTracker") == null)
-		{
-			Make("DataTracker", null, typeof(DataTracker));
-		}
-		if (GameObject.Find("Controller") == null)
-		{
-			UnityEngine.Object.DontDestroyOnLoad(Make("Controller", null, typeof(Moga_ControllerManager), typeof(LController)));
-		}
+		Scenes.Kept();
 
 		// Scripts start in the order they are added: data and sound first (LevelBuilder wakes up with them), then
 		// GameControl, whose level data the objective list and the pause screen take at their start.
-		Make("GlobalData", null, typeof(GlobalData));
-		Make("AudioControl", null, typeof(LAudioPool), typeof(VoiceControl), typeof(GameMusicControl), typeof(EnvSoundControl));
-		GameObject gameControl = Make("GameControl", null, typeof(GameControl), typeof(ShipControl), typeof(GameHUD), typeof(PauseHUD), typeof(HUDMarker));
+		Scenes.Make("GlobalData", null, typeof(GlobalData));
+		Scenes.Make("AudioControl", null, typeof(LAudioPool), typeof(VoiceControl), typeof(GameMusicControl), typeof(EnvSoundControl));
+		GameObject gameControl = Scenes.Make("GameControl", null, typeof(GameControl), typeof(ShipControl), typeof(GameHUD), typeof(PauseHUD), typeof(HUDMarker));
 		Prefabs(gameControl.GetComponent<GameControl>());
 
 		SourceObjects();
@@ -51,136 +44,136 @@ public static class LevelScene
 		root.SetActive(false);
 		Transform src = root.transform;
 
-		Transform koronite = Make("Koronite", src).transform;
+		Transform koronite = Scenes.Make("Koronite", src).transform;
 		foreach (string name in new[] { "KoroniteA", "KoroniteB", "KoroniteC" })
 		{
-			Transform k = Make(name, koronite, typeof(Koronite)).transform;
-			Make("Geo", k, typeof(Renderer));
-			Make("Streaks", k, typeof(Renderer));
+			Transform k = Scenes.Make(name, koronite, typeof(Koronite)).transform;
+			Scenes.Make("Geo", k, typeof(Renderer));
+			Scenes.Make("Streaks", k, typeof(Renderer));
 		}
 
-		Transform fossils = Make("Fossils", src).transform;
-		Make("FossilA", fossils, typeof(Renderer), typeof(Fossil));
-		Make("FossilB", fossils, typeof(Renderer), typeof(Fossil));
+		Transform fossils = Scenes.Make("Fossils", src).transform;
+		Scenes.Make("FossilA", fossils, typeof(Renderer), typeof(Fossil));
+		Scenes.Make("FossilB", fossils, typeof(Renderer), typeof(Fossil));
 
-		Transform artifact = Make("ArtifactA", Make("Artifacts", src).transform, typeof(Artifact)).transform;
-		Make("Core", artifact, typeof(Renderer));
-		Make("Hull1", artifact, typeof(Renderer));
-		Make("Hull2", artifact, typeof(Renderer));
+		Transform artifact = Scenes.Make("ArtifactA", Scenes.Make("Artifacts", src).transform, typeof(Artifact)).transform;
+		Scenes.Make("Core", artifact, typeof(Renderer));
+		Scenes.Make("Hull1", artifact, typeof(Renderer));
+		Scenes.Make("Hull2", artifact, typeof(Renderer));
 
-		Make("LimpetMineGeo", Make("LimpetMine", src, typeof(LimpetMine)).transform);
-		Make("RelictA", src, typeof(Relic));
+		Scenes.Make("LimpetMineGeo", Scenes.Make("LimpetMine", src, typeof(LimpetMine)).transform);
+		Scenes.Make("RelictA", src, typeof(Relic));
 
-		Transform drone = Make("TDrone", src, typeof(TDrone)).transform;
-		Make("TDroneBody", drone);
-		Make("TDroneFlame", drone, typeof(Renderer));
-		Make("TDroneExplo", drone, typeof(Renderer));
-		Make("TDroneMarker", src, typeof(Renderer));
+		Transform drone = Scenes.Make("TDrone", src, typeof(TDrone)).transform;
+		Scenes.Make("TDroneBody", drone);
+		Scenes.Make("TDroneFlame", drone, typeof(Renderer));
+		Scenes.Make("TDroneExplo", drone, typeof(Renderer));
+		Scenes.Make("TDroneMarker", src, typeof(Renderer));
 
-		Transform marker = Make("Marker", src).transform;
-		Make("MarkerPlaneA", marker, typeof(Renderer));
-		Make("MarkerPlaneB", marker, typeof(Renderer));
+		Transform marker = Scenes.Make("Marker", src).transform;
+		Scenes.Make("MarkerPlaneA", marker, typeof(Renderer));
+		Scenes.Make("MarkerPlaneB", marker, typeof(Renderer));
 
-		Make("ScorePopup", src, typeof(Renderer), typeof(TextMesh), typeof(ScorePopup));
-		Make("LightningPlane", src, typeof(Renderer), typeof(Lightning));
+		Scenes.Make("ScorePopup", src, typeof(Renderer), typeof(TextMesh), typeof(ScorePopup));
+		Scenes.Make("LightningPlane", src, typeof(Renderer), typeof(Lightning));
 
-		Transform projectile = Make("PlasmaProjectile", src, typeof(BoxCollider), typeof(PlasmaProjectile), typeof(PlasmaProjectileCollision)).transform;
-		Make("Core", projectile, typeof(Renderer));
-		Make("Streaks", projectile, typeof(Renderer));
+		Transform projectile = Scenes.Make("PlasmaProjectile", src, typeof(BoxCollider), typeof(PlasmaProjectile), typeof(PlasmaProjectileCollision)).transform;
+		Scenes.Make("Core", projectile, typeof(Renderer));
+		Scenes.Make("Streaks", projectile, typeof(Renderer));
 
-		Make("PlasmaSphere", src, typeof(Renderer), typeof(PlasmaSphere));
-		Make("PatrolDroneLaser", src, typeof(Renderer));
-		Make("CollisionCore", Make("RockfallBolderA", Make("RockfallBolder", src).transform, typeof(Renderer)).transform);
+		Scenes.Make("PlasmaSphere", src, typeof(Renderer), typeof(PlasmaSphere));
+		Scenes.Make("PatrolDroneLaser", src, typeof(Renderer));
+		Scenes.Make("CollisionCore", Scenes.Make("RockfallBolderA", Scenes.Make("RockfallBolder", src).transform, typeof(Renderer)).transform);
 	}
 
 	/// The ship camera with the camera that shows its picture, and the camera that takes the whole level once.
 	static Transform Cameras()
 	{
-		GameObject shipCamera = Make("ShipCamera", null, typeof(Camera));
+		GameObject shipCamera = Scenes.Make("ShipCamera", null, typeof(Camera));
 		shipCamera.transform.position = cShipStart + new Vector3(0.0f, 0.0f, -13.5f);
-		Make("TotalCam", null, typeof(Camera));
-		return Make("Camera", shipCamera.transform, typeof(Camera), typeof(GameCam)).transform;
+		Scenes.Make("TotalCam", null, typeof(Camera));
+		return Scenes.Make("Camera", shipCamera.transform, typeof(Camera), typeof(GameCam)).transform;
 	}
 
 	/// The HUD in front of the camera: objectives and timer, map, score, elder gate code, energy, DNA, tanks, shield.
 	static void Hud(Transform camera)
 	{
-		Transform objective = Make("Objective", camera, typeof(Objective)).transform;
+		Transform objective = Scenes.Make("Objective", camera, typeof(Objective)).transform;
 		for (int i = 1; i <= 4; i++)
 		{
-			Transform group = Make("ObjectiveGrp" + i, objective).transform;
-			Make("ObjectiveText" + i, group, typeof(Renderer), typeof(TextMesh));
-			Make("ObjectiveIcon" + i, group, typeof(Renderer));
+			Transform group = Scenes.Make("ObjectiveGrp" + i, objective).transform;
+			Scenes.Make("ObjectiveText" + i, group, typeof(Renderer), typeof(TextMesh));
+			Scenes.Make("ObjectiveIcon" + i, group, typeof(Renderer));
 		}
-		Transform timer = Make("TimerGrp", objective).transform;
-		Make("TimerText", timer, typeof(Renderer), typeof(TextMesh));
-		Make("TimerIcon", timer, typeof(Renderer));
+		Transform timer = Scenes.Make("TimerGrp", objective).transform;
+		Scenes.Make("TimerText", timer, typeof(Renderer), typeof(TextMesh));
+		Scenes.Make("TimerIcon", timer, typeof(Renderer));
 
-		Transform map = Make("Map", camera, typeof(Renderer), typeof(HUDMap)).transform;
+		Transform map = Scenes.Make("Map", camera, typeof(Renderer), typeof(HUDMap)).transform;
 		foreach (string name in new[] { "MapPointerShip", "MapPointerSwitchA", "MapPointerSwitchB", "MapPointerSwitchC", "MapPointerUniversal" })
 		{
-			Make(name, map, typeof(Renderer));
+			Scenes.Make(name, map, typeof(Renderer));
 		}
 
-		Make("ScoreText", camera, typeof(Renderer), typeof(TextMesh), typeof(HUDScore));
+		Scenes.Make("ScoreText", camera, typeof(Renderer), typeof(TextMesh), typeof(HUDScore));
 
 		// The elder gate symbol is recoloured from a 256 x 256 texture.
-		GameObject doorHud = Make("AncientDoorHUD", camera, typeof(Renderer), typeof(HUDAncientDoor));
+		GameObject doorHud = Scenes.Make("AncientDoorHUD", camera, typeof(Renderer), typeof(HUDAncientDoor));
 		doorHud.renderer.sharedMaterial.SetTexture("_EmitTex", new Texture2D(256, 256, TextureFormat.ARGB32, false));
 
-		Make("BackgroundPlane", camera, typeof(Renderer));
+		Scenes.Make("BackgroundPlane", camera, typeof(Renderer));
 
-		Transform energy = Make("EnergyGrp", camera, typeof(HUDEnergy)).transform;
-		Make("EnergyCirclePlane", energy, typeof(Renderer));
-		Make("EnergyText", energy, typeof(Renderer), typeof(TextMesh));
+		Transform energy = Scenes.Make("EnergyGrp", camera, typeof(HUDEnergy)).transform;
+		Scenes.Make("EnergyCirclePlane", energy, typeof(Renderer));
+		Scenes.Make("EnergyText", energy, typeof(Renderer), typeof(TextMesh));
 
 		// HUDDNA switches its plane on and off, so it sits on the group above it.
-		Transform dna = Make("DNAGrp", camera, typeof(HUDDNA)).transform;
-		Vertices(Make("DNAPlane", dna, typeof(MeshFilter), typeof(Renderer)), 12);
+		Transform dna = Scenes.Make("DNAGrp", camera, typeof(HUDDNA)).transform;
+		Vertices(Scenes.Make("DNAPlane", dna, typeof(MeshFilter), typeof(Renderer)), 12);
 
 		Tank("TankRedHUD", HUDTank.eTankType.kCrystaliteRed, new Color(1.0f, 0.1f, 0.2f, 1.0f), camera);
 		Tank("TankYellowHUD", HUDTank.eTankType.kCrystaliteYellow, new Color(1.0f, 1.0f, 0.0f, 1.0f), camera);
 		Tank("TankBlueHUD", HUDTank.eTankType.kCrystaliteBlue, new Color(0.1f, 0.5f, 1.0f, 1.0f), camera);
 		Tank("TankKoroniteHUD", HUDTank.eTankType.kKoronite, new Color(1.0f, 0.6f, 0.2f, 1.0f), camera);
 
-		GameObject repulsor = Make("RepulsorHUD", camera);
+		GameObject repulsor = Scenes.Make("RepulsorHUD", camera);
 		HUDRepulsor repulsorScript = repulsor.AddComponent<HUDRepulsor>();
-		repulsorScript.aRepulsorObj = Make("RepulsorBar", repulsor.transform, typeof(MeshFilter), typeof(Renderer));
+		repulsorScript.aRepulsorObj = Scenes.Make("RepulsorBar", repulsor.transform, typeof(MeshFilter), typeof(Renderer));
 		Vertices(repulsorScript.aRepulsorObj, 13 * 4);
 	}
 
 	/// A resource gauge of twelve segments with its load ring.
 	static void Tank(string name, HUDTank.eTankType type, Color color, Transform parent)
 	{
-		GameObject tank = Make(name, parent);
+		GameObject tank = Scenes.Make(name, parent);
 		HUDTank script = tank.AddComponent<HUDTank>();
 		script.aTankType = type;
 		script.aColor = color;
-		script.aFillMesh = Make(name + "Fill", tank.transform, typeof(MeshFilter), typeof(Renderer));
+		script.aFillMesh = Scenes.Make(name + "Fill", tank.transform, typeof(MeshFilter), typeof(Renderer));
 		Vertices(script.aFillMesh, 12 * 4);
-		script.aCircleMesh = Make(name + "Circle", tank.transform, typeof(Renderer));
+		script.aCircleMesh = Scenes.Make(name + "Circle", tank.transform, typeof(Renderer));
 	}
 
 	/// The ship (layer 10) with its collider, body, engines, sonar, shield and the point its camera looks at.
 	static void Ship()
 	{
-		GameObject ship = Make("Ship", null);
+		GameObject ship = Scenes.Make("Ship", null);
 		ship.layer = 10;
 		ship.transform.position = cShipStart;
 		ship.AddComponent<BoxCollider>();
 		ship.AddComponent<ShipCollision>();
 		ship.AddComponent<Explosion>();
 
-		Transform craft = Make("Spacecraft", ship.transform).transform;
-		Make("Body", craft, typeof(Renderer));
-		Make("FlameL", Make("EngineL", craft).transform, typeof(Renderer));
-		Make("FlameR", Make("EngineR", craft).transform, typeof(Renderer));
-		Make("Tank", craft, typeof(Renderer));
+		Transform craft = Scenes.Make("Spacecraft", ship.transform).transform;
+		Scenes.Make("Body", craft, typeof(Renderer));
+		Scenes.Make("FlameL", Scenes.Make("EngineL", craft).transform, typeof(Renderer));
+		Scenes.Make("FlameR", Scenes.Make("EngineR", craft).transform, typeof(Renderer));
+		Scenes.Make("Tank", craft, typeof(Renderer));
 
-		Make("SonarRing", ship.transform, typeof(Renderer), typeof(Sonar));
-		Make("ShieldLight", ship.transform, typeof(Light));
-		Make("EnergyShield", ship.transform, typeof(Renderer), typeof(Shield));
-		Make("ShipCamTarget", ship.transform);
+		Scenes.Make("SonarRing", ship.transform, typeof(Renderer), typeof(Sonar));
+		Scenes.Make("ShieldLight", ship.transform, typeof(Light));
+		Scenes.Make("EnergyShield", ship.transform, typeof(Renderer), typeof(Shield));
+		Scenes.Make("ShipCamTarget", ship.transform);
 	}
 
 	/// GameControl's particle prefabs: each a blank particle object under an inactive holder, so that the
@@ -193,7 +186,7 @@ public static class LevelScene
 		{
 			if (field.FieldType == typeof(GameObject))
 			{
-				GameObject prefab = Make(field.Name.Substring(1), holder.transform, typeof(ParticleEmitter), typeof(ParticleAnimator), typeof(Renderer));
+				GameObject prefab = Scenes.Make(field.Name.Substring(1), holder.transform, typeof(ParticleEmitter), typeof(ParticleAnimator), typeof(Renderer));
 				field.SetValue(gameControl, prefab);
 			}
 		}
@@ -205,11 +198,11 @@ public static class LevelScene
 		GameObject level = new GameObject("Level");
 		level.SetActive(false);
 		LevelBuilder builder = level.AddComponent<LevelBuilder>();
-		builder.aShipStartPos = Make("ShipStartPos", level.transform).transform;
+		builder.aShipStartPos = Scenes.Make("ShipStartPos", level.transform).transform;
 		builder.aShipStartPos.position = cShipStart;
-		builder.aMapBoundingBoxMin = Make("MapBoundingBoxMin", level.transform).transform;
+		builder.aMapBoundingBoxMin = Scenes.Make("MapBoundingBoxMin", level.transform).transform;
 		builder.aMapBoundingBoxMin.position = cMapMin;
-		builder.aMapBoundingBoxMax = Make("MapBoundingBoxMax", level.transform).transform;
+		builder.aMapBoundingBoxMax = Scenes.Make("MapBoundingBoxMax", level.transform).transform;
 		builder.aMapBoundingBoxMax.position = cMapMax;
 		builder.aCrystalDefinition = new LevelBuilder.sCrystal[0];
 		builder.aKoroniteDefinition = new LevelBuilder.sKoronite[0];
@@ -225,53 +218,11 @@ public static class LevelScene
 		level.SetActive(true);
 	}
 
-	static GameObject Make(string name, Transform parent, params Type[] components)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent;
-		}
-		foreach (Type type in components)
-		{
-			Blank(go.AddComponent(type));
-		}
-		return go;
-	}
-
 	/// A mesh of the given number of vertices, for the HUD scripts that colour them.
 	static void Vertices(GameObject go, int count)
 	{
 		Mesh mesh = new Mesh();
 		mesh.vertices = new Vector3[count];
 		go.GetComponent<MeshFilter>().sharedMesh = mesh;
-	}
-
-	/// Gives a renderer a material, and a script's empty texture and skin fields blank assets, named after the field.
-	static void Blank(Component component)
-	{
-		Renderer renderer = component as Renderer;
-		if (renderer != null)
-		{
-			renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
-			return;
-		}
-		foreach (FieldInfo field in component.GetType().GetFields())
-		{
-			if (field.GetValue(component) != null)
-			{
-				continue;
-			}
-			if (field.FieldType == typeof(Texture) || field.FieldType == typeof(Texture2D))
-			{
-				Texture2D texture = new Texture2D(1, 1);
-				texture.name = field.Name;
-				field.SetValue(component, texture);
-			}
-			else if (field.FieldType == typeof(GUISkin))
-			{
-				field.SetValue(component, new GUISkin());
-			}
-		}
 	}
 }

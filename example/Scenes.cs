@@ -107,7 +107,7 @@ public static class Scenes
 
 	/// The objects kept from the first scene on: DataTracker keeps itself; LController lives once, on a kept "Controller"
 	/// object beside the controller manager that it looks for there, and starts before the screens.
-	static void Kept()
+	internal static void Kept()
 	{
 		if (GameObject.Find("DataTracker") == null)
 		{
@@ -189,7 +189,17 @@ public static class Scenes
 
 	static GameObject Make(string name, params Type[] components)
 	{
+		return Make(name, null, components);
+	}
+
+	/// An object under the parent (if any), its components added once it stands there.
+	internal static GameObject Make(string name, Transform parent, params Type[] components)
+	{
 		GameObject go = new GameObject(name);
+		if (parent != null)
+		{
+			go.transform.parent = parent;
+		}
 		foreach (Type type in components)
 		{
 			Blank(go.AddComponent(type));
@@ -199,21 +209,25 @@ public static class Scenes
 
 	static GameObject Child(GameObject parent, string name, params Type[] components)
 	{
-		GameObject go = Make(name, components);
-		go.transform.parent = parent.transform;
-		return go;
+		return Make(name, parent.transform, components);
 	}
 
-	/// Gives the script's empty texture and skin fields blank assets, named after the field so that a GUI record tells them apart.
-	static void Blank(Component component)
+	/// Gives a renderer a material, and a script's empty texture and skin fields blank assets, named after the field.
+	internal static void Blank(Component component)
 	{
+		Renderer renderer = component as Renderer;
+		if (renderer != null)
+		{
+			renderer.sharedMaterial = new Material(Shader.Find("Diffuse"));
+			return;
+		}
 		foreach (FieldInfo field in component.GetType().GetFields())
 		{
 			if (field.GetValue(component) != null)
 			{
 				continue;
 			}
-			if (field.FieldType == typeof(Texture))
+			if (field.FieldType == typeof(Texture) || field.FieldType == typeof(Texture2D))
 			{
 				Texture2D texture = new Texture2D(1, 1);
 				texture.name = field.Name;
