@@ -1,4 +1,4 @@
-// Stand-in for the Android utility plugin's dialogs: keeps what it was asked to show instead of showing it.
+// Stand-in for the Android utility plugin's dialogs: keeps what it was asked to show (the rating prompt, a web page) instead of showing it.
 
 public static class EtceteraAndroid
 {

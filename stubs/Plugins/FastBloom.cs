@@ -5,8 +5,7 @@ public class FastBloom : MonoBehaviour
 {
 	public enum Resolution
 	{
-		Low,
-		High
+		Low
 	}
 
 	public enum BlurType

@@ -3,11 +3,8 @@ using UnityEngine;
 
 public static class Moga_Input
 {
-	public static bool Registered;
-
 	public static void RegisterMogaController()
 	{
-		Registered = true;
 	}
 
 	public static float GetAxis(string axisName)

@@ -13,8 +13,6 @@ namespace UnityEngine
 			mExtents = size * 0.5f;
 		}
 
-		public Vector3 center { get { return mCenter; } set { mCenter = value; } }
-		public Vector3 size { get { return mExtents * 2f; } set { mExtents = value * 0.5f; } }
 		public Vector3 extents { get { return mExtents; } set { mExtents = value; } }
 		public Vector3 min { get { return mCenter - mExtents; } }
 		public Vector3 max { get { return mCenter + mExtents; } }
@@ -28,11 +26,6 @@ namespace UnityEngine
 		public void Encapsulate(Vector3 point)
 		{
 			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
-		}
-
-		public override string ToString()
-		{
-			return string.Format("Center: {0}, Extents: {1}", mCenter, mExtents);
 		}
 	}
 }

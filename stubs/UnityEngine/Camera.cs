@@ -26,13 +26,6 @@ namespace UnityEngine
 			return new Vector3(0.5f + 0.5f * local.x / halfWidth, 0.5f + 0.5f * local.y / halfHeight, local.z);
 		}
 
-		/// x and y in pixels from the bottom left, z the distance in front of the camera.
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position);
-			return new Vector3(v.x * PixelWidth(), v.y * PixelHeight(), v.z);
-		}
-
 		float PixelWidth()
 		{
 			return targetTexture != null ? targetTexture.width : Screen.width;

@@ -3,11 +3,6 @@ namespace UnityEngine
 {
 	public class Collision
 	{
-		public Collision()
-		{
-			contacts = new ContactPoint[0];
-		}
-
 		public Collision(GameObject gameObject, ContactPoint[] contacts)
 		{
 			this.gameObject = gameObject;
@@ -17,13 +12,6 @@ namespace UnityEngine
 		/// The other object.
 		public GameObject gameObject { get; set; }
 		public ContactPoint[] contacts { get; set; }
-		public Collider collider { get; set; }
-		public Vector3 relativeVelocity { get; set; }
-
-		public Transform transform
-		{
-			get { return gameObject != null ? gameObject.transform : null; }
-		}
 	}
 
 	public struct ContactPoint

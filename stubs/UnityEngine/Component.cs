@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine: Component, the base of everything attached to a GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -19,7 +17,6 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Light light { get { return GetComponent<Light>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
 		public T GetComponent<T>() where T : Component
@@ -27,19 +24,9 @@ namespace UnityEngine
 			return mGameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return mGameObject.GetComponent(type);
-		}
-
 		public Component GetComponent(string type)
 		{
 			return mGameObject.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>() where T : Component
-		{
-			return mGameObject.GetComponents<T>();
 		}
 
 		internal override string GetName() { return mGameObject.name; }

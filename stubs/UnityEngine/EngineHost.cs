@@ -18,7 +18,6 @@ namespace UnityEngine
 		static int sScreenWidth = 1280, sScreenHeight = 720;
 		static readonly List<Vector2> sClicks = new List<Vector2>();
 		static Vector2[] sHeldTouches = new Vector2[0];
-		static bool sHeldTouchesNew;
 		static readonly HashSet<KeyCode> sHeldKeys = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> sPressedKeys = new HashSet<KeyCode>();
 
@@ -62,11 +61,9 @@ namespace UnityEngine
 			sHeldKeys.Clear();
 			sPressedKeys.Clear();
 			Input.sTouches = new Touch[0];
-			Input.sMouse = Input.sMouseDown = Input.sMouseUp = false;
-			Input.sMousePosition = Vector3.zero;
+			Input.sMouse = false;
 			Input.sKeys = new HashSet<KeyCode>();
 			Input.sKeysDown = new HashSet<KeyCode>();
-			Input.sKeysUp = new HashSet<KeyCode>();
 			Input.sAxes.Clear();
 			Input.sJoystickNames = new string[0];
 		}
@@ -204,31 +201,21 @@ namespace UnityEngine
 			keys.UnionWith(sPressedKeys);
 			HashSet<KeyCode> down = new HashSet<KeyCode>(keys);
 			down.ExceptWith(Input.sKeys);
-			HashSet<KeyCode> up = new HashSet<KeyCode>(Input.sKeys);
-			up.ExceptWith(keys);
 			Input.sKeys = keys;
 			Input.sKeysDown = down;
-			Input.sKeysUp = up;
 
 			List<Touch> touches = new List<Touch>();
-			foreach (Vector2 p in sHeldTouches) AddTouch(touches, p, sHeldTouchesNew ? TouchPhase.Began : TouchPhase.Stationary);
-			sHeldTouchesNew = false;
-			foreach (Vector2 p in sClicks) AddTouch(touches, p, TouchPhase.Began);
+			foreach (Vector2 p in sHeldTouches) AddTouch(touches, p);
+			foreach (Vector2 p in sClicks) AddTouch(touches, p);
 			Input.sTouches = touches.ToArray();
 
-			bool mouse = touches.Count > 0;
-			Input.sMouseDown = mouse && !Input.sMouse;
-			Input.sMouseUp = !mouse && Input.sMouse;
-			Input.sMouse = mouse;
-			if (mouse) Input.sMousePosition = touches[touches.Count - 1].position;
+			Input.sMouse = touches.Count > 0;
 		}
 
-		static void AddTouch(List<Touch> touches, Vector2 position, TouchPhase phase)
+		static void AddTouch(List<Touch> touches, Vector2 position)
 		{
 			Touch t = new Touch();
-			t.mFingerId = touches.Count;
 			t.mPosition = position;
-			t.mPhase = phase;
 			touches.Add(t);
 		}
 
@@ -239,7 +226,7 @@ namespace UnityEngine
 			while (Time.sRealtime < end) Step();
 		}
 
-		/// A touch (phase Began) and mouse button 0 at (x, y), screen pixels from the bottom left, during the next Step only.
+		/// A touch and mouse button 0 at (x, y), screen pixels from the bottom left, during the next Step only.
 		public static void Click(float x, float y)
 		{
 			sClicks.Add(new Vector2(x, y));
@@ -249,7 +236,6 @@ namespace UnityEngine
 		public static void SetTouches(params Vector2[] positions)
 		{
 			sHeldTouches = (Vector2[])positions.Clone();
-			sHeldTouchesNew = true;
 		}
 
 		/// A key down during the next Step only.

@@ -25,10 +25,6 @@ namespace UnityEngine
 		Repaint = 7,
 		Layout = 8,
 		Used = 12,
-		mouseDown = 0,
-		mouseUp = 1,
 		repaint = 7,
-		layout = 8,
-		used = 12,
 	}
 }

@@ -86,17 +86,7 @@ namespace UnityEngine
 			RecordTexture(position, image);
 		}
 
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
-		{
-			RecordTexture(position, image);
-		}
-
 		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
-		{
-			RecordTexture(position, image);
-		}
-
-		public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
 		{
 			RecordTexture(position, image);
 		}

@@ -9,9 +9,9 @@ namespace UnityEngine
 
 		public GUISkin()
 		{
-			box = new GUIStyle { name = "box", wordWrap = true };
-			label = new GUIStyle { name = "label", wordWrap = true };
-			button = new GUIStyle { name = "button" };
+			box = new GUIStyle { wordWrap = true };
+			label = new GUIStyle { wordWrap = true };
+			button = new GUIStyle();
 		}
 
 		public GUIStyle box { get; set; }
@@ -27,7 +27,7 @@ namespace UnityEngine
 			GUIStyle style;
 			if (!mStyles.TryGetValue(styleName, out style))
 			{
-				style = new GUIStyle { name = styleName, wordWrap = true };
+				style = new GUIStyle { wordWrap = true };
 				mStyles[styleName] = style;
 			}
 			return style;

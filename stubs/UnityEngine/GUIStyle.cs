@@ -7,12 +7,10 @@ namespace UnityEngine
 	{
 		public GUIStyle()
 		{
-			name = "";
 			padding = new RectOffset(0, 0, 0, 0);
 			alignment = TextAnchor.UpperLeft;
 		}
 
-		public string name { get; set; }
 		public bool wordWrap { get; set; }
 		public RectOffset padding { get; set; }
 		public TextAnchor alignment { get; set; }

@@ -7,11 +7,9 @@ namespace UnityEngine
 	public sealed class Input
 	{
 		internal static Touch[] sTouches = new Touch[0];
-		internal static bool sMouse, sMouseDown, sMouseUp;
-		internal static Vector3 sMousePosition;
+		internal static bool sMouse;
 		internal static HashSet<KeyCode> sKeys = new HashSet<KeyCode>();
 		internal static HashSet<KeyCode> sKeysDown = new HashSet<KeyCode>();
-		internal static HashSet<KeyCode> sKeysUp = new HashSet<KeyCode>();
 		internal static readonly Dictionary<string, float> sAxes = new Dictionary<string, float>();
 		internal static string[] sJoystickNames = new string[0];
 
@@ -20,23 +18,15 @@ namespace UnityEngine
 
 		/// Touches count as mouse button 0, as on the device.
 		public static bool GetMouseButton(int button) { return button == 0 && sMouse; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && sMouseDown; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && sMouseUp; }
-		public static Vector3 mousePosition { get { return sMousePosition; } }
 
 		public static bool GetKey(KeyCode key) { return sKeys.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return sKeysDown.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return sKeysUp.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyByName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyByName(name)); }
-		public static bool GetKeyUp(string name) { return GetKeyUp(KeyByName(name)); }
 
-		/// Unity's key names: "a", "1", "space", "escape", "up", "joystick button 0", "joystick 1 button 0" ...
+		/// Unity's key names: "p", "space", "escape", "joystick 1 button 0" ...
 		static KeyCode KeyByName(string name)
 		{
 			string n = name.Replace(" ", "").ToLowerInvariant();
-			if (n.Length == 1 && char.IsDigit(n[0])) n = "alpha" + n;
-			if (n == "up" || n == "down" || n == "left" || n == "right") n += "arrow";
 			foreach (KeyCode k in Enum.GetValues(typeof(KeyCode)))
 			{
 				if (k.ToString().ToLowerInvariant() == n) return k;

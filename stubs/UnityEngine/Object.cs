@@ -56,11 +56,6 @@ namespace UnityEngine
 			sPendingDestroys.Add(new KeyValuePair<Object, double>(obj, Time.sTime + t));
 		}
 
-		public static void DestroyObject(Object obj)
-		{
-			Destroy(obj, 0f);
-		}
-
 		public static void DestroyObject(Object obj, float t)
 		{
 			Destroy(obj, t);

@@ -5,12 +5,6 @@ namespace UnityEngine
 	{
 		Particle[] mParticles = new Particle[0];
 
-		public ParticleEmitter()
-		{
-			emit = true;
-		}
-
-		public bool emit { get; set; }
 		public float minEmission { get; set; }
 		public float maxEmission { get; set; }
 		public Vector3 localVelocity { get; set; }
@@ -31,10 +25,7 @@ namespace UnityEngine
 			p.velocity = velocity;
 			p.size = size;
 			p.energy = energy;
-			p.startEnergy = energy;
-			p.color = color;
 			p.rotation = rotation;
-			p.angularVelocity = angularVelocity;
 			Particle[] grown = new Particle[mParticles.Length + 1];
 			mParticles.CopyTo(grown, 0);
 			grown[mParticles.Length] = p;

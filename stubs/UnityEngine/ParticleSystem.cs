@@ -1,18 +1,10 @@
-// Stand-in for the Unity engine: ParticleSystem (state only).
+// Stand-in for the Unity engine: ParticleSystem (nothing is played).
 namespace UnityEngine
 {
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-
 		public void Play()
 		{
-			isPlaying = true;
-		}
-
-		public void Stop()
-		{
-			isPlaying = false;
 		}
 	}
 }

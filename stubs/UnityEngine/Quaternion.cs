@@ -20,37 +20,6 @@ namespace UnityEngine
 
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
 
-		/// Euler angles in degrees, each 0..360; rotation is about z, then x, then y.
-		public Vector3 eulerAngles
-		{
-			get
-			{
-				Matrix4x4 m = Matrix4x4.TRS(Vector3.zero, this, Vector3.one);
-				float sx = Mathf.Clamp(-m.m12, -1f, 1f);
-				float ex, ey, ez;
-				ex = (float)Math.Asin(sx);
-				if (Math.Abs(sx) < 0.9999f)
-				{
-					ey = (float)Math.Atan2(m.m02, m.m22);
-					ez = (float)Math.Atan2(m.m10, m.m11);
-				}
-				else
-				{
-					ey = (float)Math.Atan2(-m.m20, m.m00);
-					ez = 0f;
-				}
-				return new Vector3(Wrap360(ex * Mathf.Rad2Deg), Wrap360(ey * Mathf.Rad2Deg), Wrap360(ez * Mathf.Rad2Deg));
-			}
-			set { this = Euler(value); }
-		}
-
-		static float Wrap360(float angle)
-		{
-			angle %= 360f;
-			if (angle < 0f) angle += 360f;
-			return angle;
-		}
-
 		public static Quaternion Euler(float x, float y, float z)
 		{
 			return AngleAxis(y, Vector3.up) * AngleAxis(x, Vector3.right) * AngleAxis(z, Vector3.forward);
@@ -85,11 +54,6 @@ namespace UnityEngine
 			}
 			Vector3 c = Vector3.Cross(from, to);
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + d));
-		}
-
-		public static Quaternion LookRotation(Vector3 forward)
-		{
-			return LookRotation(forward, Vector3.up);
 		}
 
 		/// Rotation whose z axis points along forward and whose y axis is as close to up as it can be.
@@ -162,12 +126,6 @@ namespace UnityEngine
 			return Normalized(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		/// Spherical blend along the shorter way; t is clamped to 0..1.
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			return SlerpUnclamped(a, b, Mathf.Clamp01(t));
-		}
-
 		static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
 		{
 			float d = Dot(a, b);
@@ -218,10 +176,6 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		/// Equal when the rotations are nearly the same, as the engine compares.
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 
 		public override bool Equals(object other)
 		{

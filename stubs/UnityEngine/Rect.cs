@@ -21,52 +21,5 @@ namespace UnityEngine
 		public float y { get { return mY; } set { mY = value; } }
 		public float width { get { return mWidth; } set { mWidth = value; } }
 		public float height { get { return mHeight; } set { mHeight = value; } }
-
-		public Vector2 center
-		{
-			get { return new Vector2(mX + mWidth * 0.5f, mY + mHeight * 0.5f); }
-			set
-			{
-				mX = value.x - mWidth * 0.5f;
-				mY = value.y - mHeight * 0.5f;
-			}
-		}
-
-		public float xMin { get { return mX; } set { float oldXMax = xMax; mX = value; mWidth = oldXMax - mX; } }
-		public float yMin { get { return mY; } set { float oldYMax = yMax; mY = value; mHeight = oldYMax - mY; } }
-		public float xMax { get { return mX + mWidth; } set { mWidth = value - mX; } }
-		public float yMax { get { return mY + mHeight; } set { mHeight = value - mY; } }
-
-		public bool Contains(Vector2 point)
-		{
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-
-		public bool Contains(Vector3 point)
-		{
-			return Contains(new Vector2(point.x, point.y));
-		}
-
-		public static bool operator ==(Rect a, Rect b)
-		{
-			return a.mX == b.mX && a.mY == b.mY && a.mWidth == b.mWidth && a.mHeight == b.mHeight;
-		}
-
-		public static bool operator !=(Rect a, Rect b) { return !(a == b); }
-
-		public override bool Equals(object other)
-		{
-			return other is Rect && this == (Rect)other;
-		}
-
-		public override int GetHashCode()
-		{
-			return mX.GetHashCode() ^ (mWidth.GetHashCode() << 2) ^ (mY.GetHashCode() >> 2) ^ (mHeight.GetHashCode() >> 1);
-		}
-
-		public override string ToString()
-		{
-			return string.Format("(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", mX, mY, mWidth, mHeight);
-		}
 	}
 }

@@ -11,12 +11,7 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			this.depth = depth;
-			this.format = format;
 		}
-
-		public int depth { get; private set; }
-		public RenderTextureFormat format { get; private set; }
 
 		/// The texture drawing goes to; null is the screen.
 		public static RenderTexture active { get; set; }

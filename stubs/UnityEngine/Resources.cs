@@ -46,7 +46,7 @@ namespace UnityEngine
 			{
 				case ".txt":
 					byte[] bytes = File.ReadAllBytes(file);
-					return new TextAsset(Path.GetFileNameWithoutExtension(file), Encoding.UTF8.GetString(bytes), bytes);
+					return new TextAsset(Path.GetFileNameWithoutExtension(file), Encoding.UTF8.GetString(bytes));
 				case ".wav":
 				case ".ogg":
 				case ".mp3":

@@ -3,20 +3,13 @@ namespace UnityEngine
 {
 	public class TextAsset : Object
 	{
-		/// An asset of that name with its text and raw bytes.
-		public TextAsset(string name, string text, byte[] bytes)
+		/// An asset of that name with its text.
+		public TextAsset(string name, string text)
 		{
 			this.name = name;
 			this.text = text;
-			this.bytes = bytes;
 		}
 
 		public string text { get; private set; }
-		public byte[] bytes { get; private set; }
-
-		public override string ToString()
-		{
-			return text;
-		}
 	}
 }

@@ -22,11 +22,8 @@ namespace UnityEngine
 		{
 			this.width = width;
 			this.height = height;
-			this.format = format;
 			mPixels = new Color[width * height];
 		}
-
-		public TextureFormat format { get; private set; }
 
 		/// A copy of all pixels, row by row from the bottom.
 		public Color[] GetPixels()

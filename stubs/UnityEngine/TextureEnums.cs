@@ -3,9 +3,6 @@ namespace UnityEngine
 {
 	public enum TextureFormat
 	{
-		Alpha8 = 1,
-		ARGB4444 = 2,
-		RGB24 = 3,
 		RGBA32 = 4,
 		ARGB32 = 5,
 	}
@@ -18,16 +15,12 @@ namespace UnityEngine
 
 	public enum RenderTextureFormat
 	{
-		ARGB32 = 0,
-		Depth = 1,
 		Default = 7,
 	}
 
 	public enum RenderTextureReadWrite
 	{
 		Default = 0,
-		Linear = 1,
-		sRGB = 2,
 	}
 
 	public enum ScaleMode

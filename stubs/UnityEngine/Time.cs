@@ -15,8 +15,6 @@ namespace UnityEngine
 		/// Game time in seconds; inside FixedUpdate the time of the fixed step, as in Unity.
 		public static float time { get { return (float)(sInFixedUpdate ? sFixedTime : sTime); } }
 
-		public static float deltaTime { get { return sInFixedUpdate ? sFixedDeltaTime : sDeltaTime; } }
-
 		public static float fixedDeltaTime
 		{
 			get { return sFixedDeltaTime; }

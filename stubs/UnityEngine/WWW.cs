@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Threading;
 
 namespace UnityEngine
@@ -11,7 +10,6 @@ namespace UnityEngine
 	{
 		readonly string mUrl;
 		readonly byte[] mPostData;
-		byte[] mBytes = new byte[0];
 		string mError;
 		volatile bool mDone;
 		readonly ManualResetEvent mFinished = new ManualResetEvent(false);
@@ -40,13 +38,10 @@ namespace UnityEngine
 			mFinished.WaitOne();
 		}
 
-		public string url { get { return mUrl; } }
 		public bool isDone { get { return mDone; } }
 
 		/// Null on success; the message on failure ("404 Not Found" for an HTTP status).
 		public string error { get { return mDone ? mError : null; } }
-		public byte[] bytes { get { return mDone ? mBytes : new byte[0]; } }
-		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
 		void Fetch()
 		{
@@ -54,7 +49,7 @@ namespace UnityEngine
 			{
 				if (mUrl.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
 				{
-					mBytes = File.ReadAllBytes(new Uri(mUrl).LocalPath);
+					File.ReadAllBytes(new Uri(mUrl).LocalPath);
 					return;
 				}
 				HttpWebRequest request = (HttpWebRequest)WebRequest.Create(mUrl);
@@ -67,12 +62,7 @@ namespace UnityEngine
 					using (Stream s = request.GetRequestStream()) s.Write(mPostData, 0, mPostData.Length);
 				}
 				using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-				using (Stream s = response.GetResponseStream())
-				using (MemoryStream m = new MemoryStream())
-				{
-					s.CopyTo(m);
-					mBytes = m.ToArray();
-				}
+				using (Stream s = response.GetResponseStream()) s.CopyTo(Stream.Null);
 			}
 			catch (WebException e)
 			{
