@@ -13,13 +13,8 @@ public class LPath : MonoBehaviour
 
 	public Vector3 GetPointOnPath(float t)
 	{
-		int i;
-		float f;
-		GetSegment(t, out i, out f);
-		Vector3 p0 = GetPoint(i - 1).position;
-		Vector3 p1 = GetPoint(i).position;
-		Vector3 p2 = GetPoint(i + 1).position;
-		Vector3 p3 = GetPoint(i + 2).position;
+		Vector3 p0, p1, p2, p3;
+		float f = GetSegmentPoints(t, out p0, out p1, out p2, out p3);
 
 		return (p1 * 2.0f
 			+ (p2 - p0) * f
@@ -32,13 +27,8 @@ public class LPath : MonoBehaviour
 	/// </summary>
 	public Vector3 GetTangentOnPath(float t)
 	{
-		int i;
-		float f;
-		GetSegment(t, out i, out f);
-		Vector3 p0 = GetPoint(i - 1).position;
-		Vector3 p1 = GetPoint(i).position;
-		Vector3 p2 = GetPoint(i + 1).position;
-		Vector3 p3 = GetPoint(i + 2).position;
+		Vector3 p0, p1, p2, p3;
+		float f = GetSegmentPoints(t, out p0, out p1, out p2, out p3);
 
 		Vector3 tangent = ((p2 - p0)
 			+ (p0 * 2.0f - p1 * 5.0f + p2 * 4.0f - p3) * (2.0f * f)
@@ -72,6 +62,21 @@ public class LPath : MonoBehaviour
 		float s = t * numSegments;
 		i = Math.Min((int)s, numSegments - 1);
 		f = s - i;
+	}
+
+	/// <summary>
+	/// The four points around the segment that t falls in (p1 to p2 is the segment); returns the fraction along it.
+	/// </summary>
+	private float GetSegmentPoints(float t, out Vector3 p0, out Vector3 p1, out Vector3 p2, out Vector3 p3)
+	{
+		int i;
+		float f;
+		GetSegment(t, out i, out f);
+		p0 = GetPoint(i - 1).position;
+		p1 = GetPoint(i).position;
+		p2 = GetPoint(i + 1).position;
+		p3 = GetPoint(i + 2).position;
+		return f;
 	}
 
 	/// <summary>
