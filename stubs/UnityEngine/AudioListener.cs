@@ -3,13 +3,7 @@ namespace UnityEngine
 {
 	public class AudioListener : Behaviour
 	{
-		static float sVolume = 1f;
-
 		/// The master volume, 0..1.
-		public static float volume
-		{
-			get { return sVolume; }
-			set { sVolume = value; }
-		}
+		public static float volume { get; set; } = 1f;
 	}
 }

@@ -3,20 +3,8 @@ namespace UnityEngine
 {
 	public static class Gizmos
 	{
-		static Color sColor = Color.white;
-		static Matrix4x4 sMatrix = Matrix4x4.identity;
-
-		public static Color color
-		{
-			get { return sColor; }
-			set { sColor = value; }
-		}
-
-		public static Matrix4x4 matrix
-		{
-			get { return sMatrix; }
-			set { sMatrix = value; }
-		}
+		public static Color color { get; set; } = Color.white;
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void DrawSphere(Vector3 center, float radius)
 		{
