@@ -59,6 +59,22 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void TheWarmUpVoiceReachesTheAudioSourceWithItsClip()
+	{
+		Play.OpenLevel(1);
+		VoiceControl voice = Play.Find<VoiceControl>("AudioControl");
+		for (int i = 0; i < 150 && voice.GetClipName() != "kSystemsOnline"; i++)
+		{
+			EngineHost.Step();
+		}
+
+		AudioSource source = GameObject.Find("VoiceAudioSource").audio;
+		Assert.Equal("kSystemsOnline", voice.GetClipName());
+		Assert.NotNull(source.clip);
+		Assert.True(source.isPlaying);
+	}
+
+	[Fact]
 	public void PauseFreezesTheLevelAndResumeGoesOnButtonsWaitForTheFullPause()
 	{
 		Play.OpenLevel(1);
