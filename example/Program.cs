@@ -7,7 +7,8 @@ using UnityEngine;
 public static class Program
 {
 	/// Commands, one a line: "click X Y" (screen pixels, origin bottom-left), "key NAME" (a KeyCode),
-	/// "wait SECONDS", "show" (what the last GUI pass drew). Application.Quit or the end of input ends it.
+	/// "touch X Y SECONDS" and "hold NAME SECONDS" (a touch or key held while the game runs), "wait SECONDS",
+	/// "show" (what the last GUI pass drew, and in a level the ship). Application.Quit or the end of input ends it.
 	public static void Main(string[] args)
 	{
 		string dataPath = args.Length > 0 ? args[0] : Path.Combine(Directory.GetCurrentDirectory(), "data");
@@ -33,6 +34,17 @@ public static class Program
 				EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 				EngineHost.Step();
 				break;
+			case "touch":
+				EngineHost.SetTouches(new Vector2(Number(words[1]), Number(words[2])));
+				EngineHost.Run(Number(words[3]));
+				EngineHost.SetTouches();
+				break;
+			case "hold":
+				KeyCode held = (KeyCode)Enum.Parse(typeof(KeyCode), words[1], true);
+				EngineHost.HoldKey(held, true);
+				EngineHost.Run(Number(words[2]));
+				EngineHost.HoldKey(held, false);
+				break;
 			case "wait":
 				EngineHost.Run(Number(words[1]));
 				break;
@@ -40,6 +52,11 @@ public static class Program
 				foreach (string item in EngineHost.GuiRecord)
 				{
 					Console.WriteLine("  " + item);
+				}
+				GameObject ship = GameObject.Find("Ship");
+				if (ship != null)
+				{
+					Console.WriteLine("  Ship " + ship.transform.position + ", shield " + (GameObject.Find("EnergyShield").renderer.enabled ? "up" : "down"));
 				}
 				break;
 			default:

@@ -68,7 +68,8 @@ public static class Scenes
 		case "MainMenu":
 			Menu(typeof(MainMenuHUD));
 			Make("LightMain", typeof(Light));
-			Child(Make("CameraGrp"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(MainMenuCam));
+			Child(Make("CameraGrp"), "Camera", typeof(Camera), typeof(BloomAndLensFlares));
+			RenderCamera(typeof(MainMenuCam));
 			Make("EFFECT", typeof(Renderer));
 			Make("LINE", typeof(Renderer));
 			break;
@@ -78,7 +79,8 @@ public static class Scenes
 			break;
 		case "GameOver":
 			Menu(typeof(GameOverHUD));
-			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(AntialiasingAsPostEffect), typeof(GameOverCam));
+			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(AntialiasingAsPostEffect));
+			RenderCamera(typeof(GameOverCam));
 			Make("Fog");
 			Make("Light", typeof(Light));
 			break;
@@ -88,7 +90,8 @@ public static class Scenes
 			break;
 		case "Credits":
 			Menu();
-			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(CreditsCam));
+			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares));
+			RenderCamera(typeof(CreditsCam));
 			Console.WriteLine("(scene Credits: only its camera script is in src/)");
 			break;
 		default:
@@ -151,7 +154,8 @@ public static class Scenes
 	/// The triton log's disc and its camera, as DataDisc finds them by path.
 	static void DataDisc()
 	{
-		Child(Child(Make("CameraRoot"), "CameraRotate"), "Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(DebriefingCam));
+		Child(Child(Make("CameraRoot"), "CameraRotate"), "Camera", typeof(Camera), typeof(BloomAndLensFlares));
+		RenderCamera(typeof(DebriefingCam));
 		GameObject disc = Make("DataDisc");
 		GameObject model = Child(disc, "AlienDiscHigh");
 		GameObject body = Child(model, "DeviceBody");
@@ -185,6 +189,13 @@ public static class Scenes
 			Child(helix, "DNA_string" + i, typeof(Renderer));
 		}
 		disc.AddComponent(typeof(DataDisc));
+	}
+
+	/// A menu camera script switches the "Camera" it finds off and renders it by hand from its OnPreRender, which the
+	/// engine calls on scripts beside an enabled camera: the script sits on an enabled camera of its own.
+	static void RenderCamera(Type script)
+	{
+		Make("RenderCamera", typeof(Camera), script);
 	}
 
 	static GameObject Make(string name, params Type[] components)

@@ -234,14 +234,20 @@ public class MenuScreenTests
 		Assert.Equal(1, PlayerPrefs.GetInt("GCL"));
 	}
 
-	[Fact]
-	public void CreditsCameraTakesOverRenderingFromTheEngine()
+	[Theory]
+	[InlineData("MainMenu")]
+	[InlineData("Credits")]
+	[InlineData("GameOver")]
+	[InlineData("Debriefing")]
+	public void MenuCameraScriptTakesOverRenderingFromTheEngine(string scene)
 	{
-		Play.Open("Credits");
-		EngineHost.Step();
+		// The triton log shows the highest level solved.
+		Play.Open(scene, Play.Saved("DLevel1HLS", 0));
+		Play.Steps(2);
 
-		Assert.False(Play.Find<Camera>("Camera").enabled);
-		Assert.False(Play.Find<BloomAndLensFlares>("Camera").enabled);
+		Camera camera = Play.Find<Camera>("Camera");
+		Assert.False(camera.enabled);
+		Assert.NotNull(camera.targetTexture);
 	}
 
 	// After a level: Event, Finished, Score, GameOver, Debriefing

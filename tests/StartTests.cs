@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -118,6 +119,36 @@ public class StartTests
 		Assert.True(EngineHost.QuitRequested);
 		Assert.Equal(1, PlayerPrefs.GetInt(setKey));
 		Assert.Equal(0, PlayerPrefs.GetInt(otherKey));
+	}
+
+	[Fact]
+	public void TheStartFliesTheShipWithAHeldTouchAndRaisesTheShieldWithAHeldKey()
+	{
+		// Easy, then Missions, the first training's briefing and its start; right on the stick, then Space.
+		string input = "wait 7\nclick 640 360\nwait 2\nclick 490 300\nwait 3\nclick 640 360\nwait 3\nclick 490 75\nwait 3\n" +
+			"click 490 60\nwait 8\nshow\ntouch 290 150 2\nshow\nhold Space 1\nshow\n";
+		StringWriter output = new StringWriter();
+		TextReader keyboard = Console.In;
+		TextWriter screen = Console.Out;
+		Console.SetIn(new StringReader(input));
+		Console.SetOut(output);
+		try
+		{
+			Program.Main(new[] { Play.NewDataFolder() });
+		}
+		finally
+		{
+			Console.SetIn(keyboard);
+			Console.SetOut(screen);
+		}
+
+		Assert.Contains("scene: Missions\nscene: Briefing\nscene: LoadLevel\nscene: Level1\n", output.ToString());
+		string[] lines = output.ToString().Split('\n');
+		string[] ship = Array.FindAll(lines, line => line.StartsWith("  Ship "));
+		Assert.StartsWith("  Ship (0.0, ", ship[0]);
+		Assert.True(float.Parse(ship[1].Substring(8, 3)) > 3f, ship[1]);
+		Assert.EndsWith("shield down", ship[1]);
+		Assert.EndsWith("shield up", ship[2]);
 	}
 
 	/// The main menu of a player who chose Normal and solved the training levels, so that no button is dimmed.
