@@ -59,6 +59,8 @@ public static class Scenes
 		case "Options":				Menu(typeof(OptionsHUD)); break;
 		case "OptionsSound":		Menu(typeof(OptionsSoundHUD)); break;
 		case "OptionsControl":		Menu(typeof(OptionsControlHUD)); break;
+		case "OptionsGraphics":		Menu(typeof(OptionsGraphicsHUD)); break;
+		case "OptionsDifficulty":	Menu(typeof(OptionsDifficultyHUD)); break;
 		case "Help":				Menu(typeof(HelpHUD)); break;
 		case "HelpController":		Menu(typeof(HelpControllerHUD)); break;
 		case "Games":				Menu(typeof(GamesHUD)); break;
@@ -87,9 +89,8 @@ public static class Scenes
 			DataDisc();
 			break;
 		case "Credits":
-			Menu();
+			Menu(typeof(CreditsHUD));
 			Make("Camera", typeof(Camera), typeof(BloomAndLensFlares), typeof(CreditsCam));
-			Console.WriteLine("(scene Credits: only its camera script is in src/)");
 			break;
 		default:
 			if (name.StartsWith("Level"))

@@ -18,7 +18,7 @@ public class MenuScreenTests
 		return EngineHost.GuiRecord.Any(item => item.Contains(text));
 	}
 
-	// Options, OptionsSound, OptionsControl
+	// Options, OptionsSound, OptionsControl, OptionsGraphics, OptionsDifficulty
 
 	[Theory]
 	[InlineData(422, 360, "OptionsGraphics")]
@@ -79,6 +79,52 @@ public class MenuScreenTests
 		Assert.Equal(0, PlayerPrefs.GetInt("CRumble"));
 		Assert.Equal(0, PlayerPrefs.GetInt("CController"));
 		Assert.Equal(0.5f, PlayerPrefs.GetFloat("CScale"), 2);
+	}
+
+	[Fact]
+	public void OptionsGraphicsBloomAndBrightnessAreSavedAndReadByTheGameCamera()
+	{
+		string dataPath = Play.NewDataFolder();
+		OpenShown("OptionsGraphics", dataPath);
+		Play.Click(730, 450);
+		Play.Click(520 + 375 * 0.75f, 277);
+
+		Play.Click(640, 90);
+		Assert.True(Play.Until("Options", 3f));
+		Assert.Equal(1, PlayerPrefs.GetInt("GPostBloom"));
+		Assert.Equal(2.0f, PlayerPrefs.GetFloat("GPostBright"), 2);
+		Assert.Equal(1, PlayerPrefs.GetInt("OGCL"));
+
+		Play.OpenLevel(1, null, dataPath);
+		EngineHost.Step();
+		Assert.NotNull(Play.Find<FastBloom>("ShipCamera"));
+	}
+
+	[Fact]
+	public void OptionsDifficultyKeepsTheChosenDifficultyAcrossAStart()
+	{
+		string dataPath = Play.NewDataFolder();
+		OpenShown("OptionsDifficulty", dataPath);
+		Play.Click(340, 330);
+		Assert.True(Play.Until("Options", 3f));
+		Assert.Equal(1, PlayerPrefs.GetInt("ODCL"));
+
+		OpenShown("Finished", dataPath);
+		Assert.True(Shows("on easy difficulty"));
+	}
+
+	[Fact]
+	public void OptionsDifficultyRefusesHardUntilNormalIsCompleted()
+	{
+		OpenShown("OptionsDifficulty", Play.Saved("DLevel1HLS", Defines.numLevel - 2));
+		Play.Click(940, 330);
+		EngineHost.Run(1.5f);
+		Assert.Equal("OptionsDifficulty", EngineHost.CurrentScene);
+
+		OpenShown("OptionsDifficulty", Play.Saved("DLevel1HLS", Defines.numLevel - 1));
+		Play.Click(940, 330);
+		Assert.True(Play.Until("Options", 3f));
+		Assert.Equal((int)GlobalData.eDifficulty.kHard, PlayerPrefs.GetInt("DLevel"));
 	}
 
 	// Help, HelpController
@@ -242,6 +288,16 @@ public class MenuScreenTests
 
 		Assert.False(Play.Find<Camera>("Camera").enabled);
 		Assert.False(Play.Find<BloomAndLensFlares>("Camera").enabled);
+	}
+
+	[Fact]
+	public void CreditsGoBackToTheMenuOnATouchAndCountTheVisit()
+	{
+		OpenShown("Credits");
+		Play.Click(100, 100);
+
+		Assert.True(Play.Until("MainMenu", 3f));
+		Assert.Equal(1, PlayerPrefs.GetInt("CRCL"));
 	}
 
 	// After a level: Event, Finished, Score, GameOver, Debriefing
