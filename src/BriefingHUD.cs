@@ -21,6 +21,7 @@ public class BriefingHUD : MonoBehaviour
 	private float mScreenFade;
 	private eFadeMode mFadeMode;
 	private eTargetScene mTargetScene;
+	private bool mLoadTriggered;
 	private float mCountdown;
 	private Int64 mLastUpdateTicks;
 	private Vector2 mDescriptionScrollPos;
@@ -113,8 +114,9 @@ public class BriefingHUD : MonoBehaviour
 		else if (mFadeMode == eFadeMode.kFadeOut)
 		{
 			// Switch scenes
-			if(mScreenFade == 0.0f)
+			if(mScreenFade == 0.0f && !mLoadTriggered)
 			{
+				mLoadTriggered = true;
 				mGlobalDataScript.aBriefingCalls++;
 				mGlobalDataScript.SaveData();
 

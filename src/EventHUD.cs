@@ -608,7 +608,7 @@ public class EventHUD : MonoBehaviour
 			{
 				int	urns				= mGlobalDataScript.aDifficultyData[0].statVasesDestroyed + mGlobalDataScript.aDifficultyData[1].statVasesDestroyed + mGlobalDataScript.aDifficultyData[2].statVasesDestroyed;
 
-				GUI.Label(new Rect(offsetX - 450, offsetY - 35,			900, 70), "TOTAL ANCIENT URNS DESTROYED: ");
+				GUI.Label(new Rect(offsetX - 450, offsetY - 35,			900, 70), "");
 				GUI.Box(new Rect(offsetX - 270, offsetY - 35,			450, 70), "TOTAL ANCIENT URNS DESTROYED: ", mGUIStyleTextBigRight);
 				GUI.Box(new Rect(offsetX + 190, offsetY - 35,			300, 70), urns.ToString("#,###,###,##0"), mGUIStyleTextBigLeft);
 			}
@@ -787,8 +787,9 @@ public class EventHUD : MonoBehaviour
 		// cover it.
 		for(int levelID = 0; levelID <= mGlobalDataScript.aDifficultyData[difficulty].highestLevelSolved; levelID++)
 		{
-			// A trophy counts when the saved highscore reaches the level's threshold. Ties count.
-			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreBronze)
+			// A trophy counts when the saved highscore reaches the level's threshold times the
+			// difficulty's score factor. Ties count.
+			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreBronze * Defines.difficultyScoreFactor[difficulty])
 				trophy++;
 		}
 		
@@ -801,7 +802,7 @@ public class EventHUD : MonoBehaviour
 		
 		for(int levelID = 0; levelID <= mGlobalDataScript.aDifficultyData[difficulty].highestLevelSolved; levelID++)
 		{
-			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreSilver)
+			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreSilver * Defines.difficultyScoreFactor[difficulty])
 				trophy++;
 		}
 		
@@ -814,7 +815,7 @@ public class EventHUD : MonoBehaviour
 		
 		for(int levelID = 0; levelID <= mGlobalDataScript.aDifficultyData[difficulty].highestLevelSolved; levelID++)
 		{
-			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreGold)
+			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scoreGold * Defines.difficultyScoreFactor[difficulty])
 				trophy++;
 		}
 		
@@ -827,7 +828,7 @@ public class EventHUD : MonoBehaviour
 		
 		for(int levelID = 0; levelID <= mGlobalDataScript.aDifficultyData[difficulty].highestLevelSolved; levelID++)
 		{
-			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scorePlatin)
+			if(mGlobalDataScript.aDifficultyData[difficulty].levelData[levelID].highscore >= mLevelData.mLevelArray[levelID].scorePlatin * Defines.difficultyScoreFactor[difficulty])
 				trophy++;
 		}
 		

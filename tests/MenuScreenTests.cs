@@ -168,7 +168,7 @@ public class MenuScreenTests
 
 		Play.Click(490, 60);
 		Assert.True(Play.Until("LoadLevel", 3f));
-		Assert.True(PlayerPrefs.GetInt("BCL") > 0);
+		Assert.Equal(1, PlayerPrefs.GetInt("BCL"));
 	}
 
 	[Fact]
@@ -263,6 +263,24 @@ public class MenuScreenTests
 		Assert.True(Play.Until(scene, 3f));
 		Assert.Equal(1, PlayerPrefs.GetInt("STATDID"));
 		Assert.Equal(1, PlayerPrefs.GetInt("E" + unlock));
+	}
+
+	[Fact]
+	public void EventUrnsPageDrawsItsCaptionOnce()
+	{
+		// The statistics open on the urns page.
+		OpenShown("Event", Play.Saved("STATDID", 23));
+		EngineHost.Run(3f);
+		Assert.Single(EngineHost.GuiRecord, item => item.Contains("TOTAL ANCIENT URNS DESTROYED"));
+	}
+
+	[Fact]
+	public void EventCountsTrophiesWithTheDifficultysScoreFactor()
+	{
+		// Normal: trainings 1 to 3 solved at 2,000; only training 1 reaches bronze (700 x 2).
+		OpenShown("Event", Play.Saved("DLevel1HLS", 2, "DLevel1L0H", 2000, "DLevel1L1H", 2000, "DLevel1L2H", 2000, "STATDID", 1));
+		EngineHost.Run(3f);
+		Assert.True(Shows("0 / 25 1 / 25 0 / 25"));
 	}
 
 	[Fact]
