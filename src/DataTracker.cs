@@ -60,7 +60,6 @@ public class DataTracker : MonoBehaviour {
 			mCurrentEntry = mTrackingEntries[0];
 			PostLevelTracking();
 			mPostPending = true;
-			canRemove = true;
 		}
 		else{
 			canRemove = true;
@@ -75,11 +74,12 @@ public class DataTracker : MonoBehaviour {
 	private static void WaitForRequest() {
 		if(!string.IsNullOrEmpty(mWWW.error)){
 			mPostPending = false;
-			mTrackingEntries.Insert(0, mCurrentEntry);
 		}
 		else{
 			if(mWWW.isDone){
 				mPostPending = false;
+				mTrackingEntries.RemoveAt(0);
+				Save();
 			}
 		}
 	}

@@ -43,6 +43,24 @@ public class TrackingTests
 		}
 	}
 
+	[Fact]
+	public void EntryStaysQueuedAcrossStartsUntilItsPostSucceeds()
+	{
+		// Two starts with nothing listening: each queues its launch entry, whose posts fail.
+		string folder = Play.Boot();
+		Run(30f);
+		Play.Boot(folder);
+		Run(30f);
+
+		using (TrackingServer server = new TrackingServer())
+		{
+			Play.Boot(folder);
+			Run(40f);
+			// The entries of all three starts arrive.
+			Assert.True(server.Posts.Count >= 3);
+		}
+	}
+
 	/// Frames with a moment between them for the requests running in the background.
 	static void Run(float seconds)
 	{
