@@ -436,8 +436,8 @@ public class GameControl : MonoBehaviour
             if (Time.timeScale != 0.0f)
             {
                mOldNavigationControlState = mShipControlScript.GetNavigationControlState(); 
-               mOldShieldControlState = mShipControlScript.GetShieldControlState(); 
-               mOldTDroneControlState = mShipControlScript.GetTDroneControlState(); 
+               mOldShieldControlState = mShipControlScript.IsShieldControlEnabled(); 
+               mOldTDroneControlState = mShipControlScript.IsTDroneControlEnabled(); 
 
                mShipControlScript.EnableNavigationControl(false);
                mShipControlScript.EnableShieldControl(false);

@@ -125,11 +125,11 @@ public class GameHUD : MonoBehaviour {
 
         //voice
         int totalVoiceClips, playingVoiceClips;
-        mVoiceControlScript.GetInfo(out totalVoiceClips, out playingVoiceClips); 
+        mVoiceControlScript.GetInfo(out playingVoiceClips, out totalVoiceClips); 
 
         //env sound
         int totalEnvClips = 0, playingEnvClips = 0;
-        mEnvSoundControlScript.GetInfo(out totalEnvClips, out playingEnvClips);   
+        mEnvSoundControlScript.GetInfo(out playingEnvClips, out totalEnvClips);   
 
         //sounds
         int playingSounds;

@@ -113,7 +113,8 @@ public class HollowRock : MonoBehaviour
 				// A rock opened without being pinged has no marker to remove.
 				if(mMarkerID != -1)
 					mHUDMarkerScript.Destroy(mMarkerID);
-				aContentObj.SetActiveRecursively(true);
+				if(aContentObj != null)
+					aContentObj.SetActiveRecursively(true);
 				LVibrate.VibrateSequence(Defines.vibrateHollowRock);
 				
 				// sound

@@ -1161,9 +1161,9 @@ public class LevelBuilder : MonoBehaviour
 			int doorTypeBits = 0;
 			for (int j = 0; j < numSwitches; j++)
 			{
-				// Switches beyond three are dropped with a one-in-three chance each, while the
-				// surplus lasts.
-				if (numOff > 0 && mNoise.RandomNumberNorm(seed + j) < 0.333f)
+				// Switches beyond three are dropped with a one-in-three chance each, and always once
+				// the surplus equals the switches left.
+				if (numOff > 0 && (numOff >= numSwitches - j || mNoise.RandomNumberNorm(seed + j) < 0.333f))
 				{
 					numOff--;
 					switchList[j].gameObject.SetActiveRecursively(false);

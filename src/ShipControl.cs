@@ -1352,6 +1352,10 @@ public class ShipControl : MonoBehaviour
     {
         return (mEnableShieldControl && (mTDroneButtonDownPrev == eTDroneButtonMode.kUp));
     }
+    public bool IsShieldControlEnabled()
+    {
+        return mEnableShieldControl;
+    }
 
     public void EnableTDroneControl(bool state)
     {
@@ -1360,6 +1364,10 @@ public class ShipControl : MonoBehaviour
     public bool GetTDroneControlState()
     {
         return (mEnableTDroneControl && !mActionButtonDownPrev);
+    }
+    public bool IsTDroneControlEnabled()
+    {
+        return mEnableTDroneControl;
     }
 
     public bool IsShipDestroyed()

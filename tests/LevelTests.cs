@@ -95,6 +95,43 @@ public class LevelTests
 		Assert.True(ship.GetNavigationControlState());
 	}
 
+	[Fact]
+	public void ShieldOrDroneKeyHeldIntoThePauseLeavesBothButtonsWorkingAfterResume()
+	{
+		Play.OpenLevel(1);
+		Play.Steps(cWarmUpFrames);
+		ShipControl ship = Play.Find<ShipControl>("GameControl");
+
+		// Each key blocks the other button while held; let go during the pause.
+		foreach (KeyCode key in new[] { KeyCode.Space, KeyCode.T })
+		{
+			EngineHost.HoldKey(key, true);
+			EngineHost.Step();
+			EngineHost.PressKey(KeyCode.P);
+			Play.Steps(20);
+			Assert.Equal(0f, Time.timeScale);
+			EngineHost.HoldKey(key, false);
+			EngineHost.PressKey(KeyCode.P);
+			Play.Steps(15);
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(ship.GetShieldControlState());
+			Assert.True(ship.GetTDroneControlState());
+		}
+	}
+
+	[Fact]
+	public void DeveloperHudShowsVoicesAndAmbientSoundsLoadedBeforeTotal()
+	{
+		// The developer display as the main menu's corner code leaves it saved.
+		Play.OpenLevel(1, null, Play.Saved("CH", 1));
+		Play.Steps(5);
+		int loaded, total, envLoaded, envTotal;
+		Play.Find<VoiceControl>("AudioControl").GetInfo(out loaded, out total);
+		Play.Find<EnvSoundControl>("AudioControl").GetInfo(out envLoaded, out envTotal);
+		Assert.Contains(EngineHost.GuiRecord, line => line.Contains(" Voice: " + loaded + "/" + total + " ("));
+		Assert.Contains(EngineHost.GuiRecord, line => line.Contains(" ENV: " + envLoaded + "/" + envTotal + " ("));
+	}
+
 	[Theory]
 	[InlineData(640f, "LoadLevel")]
 	[InlineData(925f, "MainMenu")]

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -180,6 +182,24 @@ public class MechanismTests
 		Assert.True(Play.Find<ShipControl>("GameControl").GetShipPosition().x < -0.1f);
 	}
 
+	[Fact(Timeout = 10000)]
+	public async Task ElderGateWithTwelveSwitchesKeepsThreeAndTheLevelLoads()
+	{
+		AncientDoor door = null;
+		Switch[] switches = new Switch[12];
+		// Run aside, so a level that never loads fails the test instead of holding the run.
+		await Task.Run(() => Play.OpenLevel(1, level =>
+		{
+			door = PlaceAncientDoor(level.transform, new Vector3(0.5f, 0, 0), 0);
+			for (int k = 0; k < switches.Length; k++)
+			{
+				switches[k] = PlaceSwitch(level.transform, new Vector3(-6, k - 6, 0), 0);
+			}
+		}));
+		Assert.Equal(3, Array.FindAll(switches, sw => sw.gameObject.activeSelf).Length);
+		Assert.Equal(new[] { 0, 1, 2 }, Sorted(door.aSwitchTypeOrder));
+	}
+
 	[Fact]
 	public void TimerRunsOutAndItsExitConditionEndsTheLevel()
 	{
@@ -327,6 +347,32 @@ public class MechanismTests
 		Assert.True(first >= 0);
 		Assert.True(second > first);
 		Assert.Equal(used, usedAfter);
+	}
+
+	[Fact]
+	public void ShieldBurstOpensAnEmptyHollowRockAndAFossilRockAndCountsBoth()
+	{
+		HollowRock empty = null;
+		HollowRock fossil = null;
+		Play.OpenLevel(1, level =>
+		{
+			level.GetComponent<LevelBuilder>().aHollowRockDefintion = new[] { new LevelBuilder.sHollowRock(), new LevelBuilder.sHollowRock { content = HollowRock.eContent.kFossil } };
+			empty = PlaceHollowRock(level.transform, new Vector3(1, 0.5f, 0), 0);
+			fossil = PlaceHollowRock(level.transform, new Vector3(-1, 0.5f, 0), 1);
+		});
+		// The statistics kept for each difficulty, which the tests assembly cannot see.
+		List<GlobalData.sDifficulty> stats = (List<GlobalData.sDifficulty>)typeof(GlobalData).GetField("aDifficultyData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Play.Find<GlobalData>("GlobalData"));
+
+		// Past the warm-up, the shield is loaded by holding Space and bursts when let go.
+		EngineHost.Run(3f);
+		EngineHost.HoldKey(KeyCode.Space, true);
+		EngineHost.Run(1.5f);
+		EngineHost.HoldKey(KeyCode.Space, false);
+		EngineHost.Run(0.5f);
+
+		Assert.Equal(HollowRock.eState.kOpen, empty.aState);
+		Assert.Equal(HollowRock.eState.kOpen, fossil.aState);
+		Assert.Equal(2, stats[(int)GlobalData.eDifficulty.kNormal].statHollowRocksDestroyed);
 	}
 
 	[Fact]
