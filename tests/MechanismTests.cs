@@ -296,8 +296,11 @@ public class MechanismTests
 		Assert.Equal("kWaterfall", Play.Find<EnvSoundControl>("AudioControl").GetClipName());
 		Assert.Equal("env_waterfall", GameObject.Find("EnvAudioSource").GetComponent<AudioSource>().clip.name);
 
-		// After the start-up voice: a caution plays; a lower request is dropped, not kept for later.
+		// After the start-up voice (a blank placeholder, which plays until stopped): a caution plays; a lower
+		// request is dropped, not kept for later.
 		EngineHost.Run(3f);
+		voice.StopAll();
+		EngineHost.Step();
 		voice.Play(VoiceControl.eAudioClips.kCaution, 10, 0f, 0f);
 		EngineHost.Step();
 		Assert.Equal("kCaution", voice.GetClipName());
