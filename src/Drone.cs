@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Drone that follows aPathObj by game time.
+/// Drone that follows aPathObj at aSpeed per step while switched on (aState).
 /// </summary>
 public class Drone : MonoBehaviour
 {
@@ -15,25 +15,48 @@ public class Drone : MonoBehaviour
 	public LPath aPathObj;
 
 	private float mDelay;
+	private float mWait;
+	private float mPathParam;
 	
 	public void Start()
 	{
 		mDelay = aDelay;
+		mWait = 0.0f;
+		mPathParam = aStartParam;
 	}
 	
 	public void FixedUpdate()
 	{
-		if (mDelay > 0.0f)
+		// Moves only while on, once the delay has run and any wait at a path end is over.
+		if (aState)
 		{
-			mDelay -= Time.fixedDeltaTime;
+			if (mDelay > 0.0f)
+			{
+				mDelay -= Time.fixedDeltaTime;
+			}
+			else if (mWait > 0.0f)
+			{
+				mWait -= Time.fixedDeltaTime;
+			}
+			else if (mPathParam < 1.0f)
+			{
+				mPathParam += aSpeed;
+				if (mPathParam >= 1.0f)
+				{
+					mPathParam = 1.0f;
+					mWait = aWaitAtEnd;
+				}
+			}
+			else if (aLoopPath)
+			{
+				// starts over, waiting at the start first
+				mPathParam = 0.0f;
+				mWait = aWaitAtStart;
+			}
 		}
 
-		// Path parameter is global time times 0.1, so all drones move in step; the delay, state
-		// and wait settings do not change the motion.
-		float t = Time.time * 0.1f;
-
-		transform.position = aPathObj.GetPointOnPath(t);
-		transform.rotation = Quaternion.LookRotation(aPathObj.GetTangentOnPath(t), Vector3.forward);
+		transform.position = aPathObj.GetPointOnPath(mPathParam);
+		transform.rotation = Quaternion.LookRotation(aPathObj.GetTangentOnPath(mPathParam), Vector3.forward);
 	}
 	
 	public void Update()

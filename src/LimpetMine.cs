@@ -162,6 +162,8 @@ public class LimpetMine : MonoBehaviour
 				mCLIPID_limpetMineFlight.clipPlayID = -1;
 
 				GameObject.Destroy(gameObject);
+				// Destroy waits for the end of the frame: a second step in it must not explode again.
+				enabled = false;
 			}
 			//Triggered
 			else

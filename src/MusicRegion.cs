@@ -85,6 +85,8 @@ public class MusicRegion : MonoBehaviour
 					if(aTriggerOnce)
 					{
 						GameObject.Destroy(gameObject);
+						// Destroy waits for the end of the frame: a second step in it must not queue again.
+						enabled = false;
 					}
 					else
 					{

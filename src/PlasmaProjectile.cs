@@ -41,7 +41,7 @@ public class PlasmaProjectile : MonoBehaviour
 		mLifetime += Time.fixedDeltaTime;
 		float lifeFactor = mLifetime/aLifetimeMax;
 		
-		if (mLifetime>0.5f)
+		if (lifeFactor>0.5f)
 		{
 			// Intensity stays at 1 for the first half of the lifetime, then falls linearly to 0;
 			// with aLifetimeMax 2.5 it reaches 0 at 2.5s, and the projectile is destroyed.

@@ -80,6 +80,11 @@ public class Radiation : MonoBehaviour {
 			{
 				// make sure we stop damage sound
 				mAudioPool.StopByClipPlayID(mCLIPID_radiation.clipPlayID);
+				// give the ship its color back once, on the step it leaves
+				if (mVoiceOnce)
+				{
+					mShipControlScript.SetShipColor(Color.white);
+				}
 				mVoiceOnce = false;
 			}
 			

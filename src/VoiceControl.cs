@@ -279,14 +279,15 @@ public class VoiceControl : MonoBehaviour
 		// if voice is not in cooldown
 		if (Time.time > mClipCooldown[(int) clipID]) 
 		{
-			// playLater appends to the back of the queue. Otherwise, a request whose priority is
+			// playLater queues ahead of lower priorities. Otherwise, a request whose priority is
 			// at least that of the playing voice empties the queue and becomes its head, and a
 			// lower one is dropped. An equal-priority head still waits for the current voice to
 			// end, because Update needs strictly higher priority to interrupt.
 			if (playLater) 
 			{
 				// check if voice to add has the same priority or even higher
-				for (int i = 0; i < mPlayQueue.Count; i++) 
+				int i;
+				for (i = 0; i < mPlayQueue.Count; i++) 
 				{
 					if (priority > mPlayQueue[i].priority) 
 					{
@@ -295,7 +296,7 @@ public class VoiceControl : MonoBehaviour
 				}
 				
 				// add voice
-				mPlayQueue.Add(theVoice);
+				mPlayQueue.Insert(i, theVoice);
 			}
 			// else play it immediately
 			else 

@@ -28,6 +28,22 @@ public class HazardTests : IDisposable
 	}
 
 	[Fact]
+	public void LimpetMineExplodesOnceInAFrameOfTwoSteps()
+	{
+		// A mine that stays put, 1.9 from the ship, with frames of 1/30 s as the start runs them: every other
+		// frame holds two fixed steps, and the fuse runs out on the first of two.
+		Open(kHard, level =>
+		{
+			LimpetMine mine = Limpet(level.transform, new Vector3(-1.9f, 0f, 0f));
+			mine.aGlobalDelay = 3f;
+			mine.aIsFloating = false;
+		});
+		EngineHost.FrameTime = 1f / 30f;
+		EngineHost.Run(5f);
+		Assert.Equal(1, Play.Find<GameControl>("GameControl").GetGoalState()[(int)LevelData.eGoal.kMine]);
+	}
+
+	[Fact]
 	public void PlantCloudsTakeTheEasyDamage()
 	{
 		// The gas plant shivers and the spore flies: their blasts fall off with the distance at the time.
@@ -146,6 +162,24 @@ public class HazardTests : IDisposable
 	}
 
 	[Fact]
+	public void RadiationTintLeavesWithTheShip()
+	{
+		Transform region = null;
+		Open(kHard, level =>
+		{
+			Play.Place("Radiation", level.transform, Vector3.zero, typeof(Radiation));
+			region = Play.Place("RadiationRegion", level.transform, Vector3.zero, typeof(RadiationRegion)).transform;
+		});
+		Material body = GameObject.Find("Spacecraft").transform.Find("Body").renderer.sharedMaterial;
+		EngineHost.Run(3f);
+		Assert.NotEqual(Color.white, body.GetColor("_Tint"));
+		// The ship out of the region.
+		region.position = new Vector3(5f, 0f, 0f);
+		EngineHost.Run(0.5f);
+		Assert.Equal(Color.white, body.GetColor("_Tint"));
+	}
+
+	[Fact]
 	public void GunsAndDronesTakeTheNormalDamage()
 	{
 		// A plasma gun's projectile meeting the ship, fresh: its full damage. The gun fires only where its ray
@@ -212,6 +246,60 @@ public class HazardTests : IDisposable
 		});
 		EngineHost.Run(1f);
 		Assert.Equal(200f, LossOf(ship, () => Touch(rock, new Vector3(0f, 0.3f, 0f), Vector3.down)), 3);
+	}
+
+	[Fact]
+	public void PlasmaProjectileNeverTakesMoreThanAFreshOne()
+	{
+		// Let go 2.5 left of the ship, it meets the ship after 0.64 s, past the first half second.
+		ShipControl ship = Open(kNormal, null);
+		GameObject projectile = UnityEngine.Object.Instantiate(LAUX.FindGameObjectFullPath("/SourceObjects/PlasmaProjectile"), new Vector3(-2.5f, 0f, 0f), Quaternion.identity) as GameObject;
+		projectile.SetActive(true);
+		projectile.GetComponent<PlasmaProjectile>().SetDirection(Vector3.left);
+		EngineHost.Run(0.64f);
+		float loss = LossOf(ship, () => projectile.GetComponent<PlasmaProjectileCollision>().OnCollisionStay(
+			new Collision(GameObject.Find("Ship"), new[] { new ContactPoint(projectile.transform.position, Vector3.right) })));
+		Assert.Equal(projectile.GetComponent<PlasmaProjectile>().cDamageMax * Defines.plasmaProjectileDamage[kNormal], loss, 3);
+	}
+
+	[Fact]
+	public void DronesMoveWhileOnAfterTheirDelayAndWaitAtThePathEnds()
+	{
+		// Drone a is switched off by its region at once; drone b, off, is switched on by its own.
+		Drone a = null, b = null;
+		LPath path = null;
+		Open(kNormal, level =>
+		{
+			DroneRegion off = Play.Place("DroneRegion", level.transform, Vector3.zero, typeof(DroneRegion)).GetComponent<DroneRegion>();
+			off.aDroneState = false;
+			DroneRegion on = Play.Place("DroneRegion", level.transform, Vector3.zero, typeof(DroneRegion)).GetComponent<DroneRegion>();
+			path = Path(level.transform, new Vector3(-5f, 5f, 0f), new Vector3(5f, 5f, 0f));
+			a = Play.Place("Drone", level.transform, Vector3.zero, typeof(Drone)).GetComponent<Drone>();
+			a.aPathObj = path;
+			b = Play.Place("Drone", level.transform, Vector3.zero, typeof(Drone)).GetComponent<Drone>();
+			b.aPathObj = path;
+			b.aState = false;
+			b.aDelay = 3f;
+			b.aSpeed = 0.02f;
+			b.aStartParam = 0.5f;
+			b.aWaitAtStart = 0.5f;
+			b.aWaitAtEnd = 0.5f;
+			b.aLoopPath = true;
+			off.aDrone[0] = new DroneRegion.sDrone { drone = a };
+			on.aDrone[0] = new DroneRegion.sDrone { drone = b };
+		});
+
+		EngineHost.Run(2.88f);
+		Assert.Equal(path.GetPointOnPath(0f), a.transform.position);
+		Assert.Equal(path.GetPointOnPath(0.5f), b.transform.position);
+		// Its delay over at 3 s, b goes 0.02 a step: past 0.7 at 3.26 s, at the end at 3.5 s, where it waits
+		// half a second, then starts over and waits half a second at the start.
+		EngineHost.Run(0.36f);
+		Assert.InRange(b.transform.position.x, path.GetPointOnPath(0.7f).x, path.GetPointOnPath(0.8f).x);
+		EngineHost.Run(0.54f);
+		Assert.Equal(path.GetPointOnPath(1f), b.transform.position);
+		EngineHost.Run(0.5f);
+		Assert.Equal(path.GetPointOnPath(0f), b.transform.position);
 	}
 
 	[Fact]

@@ -333,6 +333,38 @@ public class MechanismTests
 	}
 
 	[Fact]
+	public void VoiceQueuedForLaterGoesBeforeLowerPriority()
+	{
+		// The last DNA probe completes an objective: the DNA voice, then the objective's, both for later.
+		Play.OpenLevel(1);
+		VoiceControl voice = Play.Find<VoiceControl>("AudioControl");
+		EngineHost.Run(3f);
+		voice.StopAll();
+		voice.Play(VoiceControl.eAudioClips.kExtractingDNA, 0, 1f, 3f, true);
+		voice.Play(VoiceControl.eAudioClips.kPrimaryObjectiveAchieved, 20, 0f, 3f, true);
+		EngineHost.Step();
+		Assert.Equal("kPrimaryObjectiveAchieved", voice.GetClipName());
+	}
+
+	[Fact]
+	public void OnceOnlyMusicRegionQueuesItsTracksOnce()
+	{
+		Play.OpenLevel(1, level =>
+		{
+			MusicRegion region = Node<MusicRegion>(level.transform, "MusicRegion", cShip);
+			region.aTracks[0] = new MusicRegion.cTrackData { track = GameMusicControl.eTrack.kCalmA };
+			region.aTriggerOnce = true;
+		});
+		EngineHost.Run(0.2f);
+		Assert.Equal("kCalmA", Play.Find<GameMusicControl>("AudioControl").GetTrackName());
+		// The track ends: nothing more is queued.
+		AudioSource musicSource = GameObject.Find("MusicAudioSource").GetComponent<AudioSource>();
+		musicSource.Stop();
+		EngineHost.Run(0.2f);
+		Assert.False(musicSource.isPlaying);
+	}
+
+	[Fact]
 	public void SceneryGivesWayToShipAndShieldBurstReleasesContentOfRockVaseAndGlass()
 	{
 		HollowRock rock = null;
