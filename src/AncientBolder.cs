@@ -19,6 +19,7 @@ public class AncientBolder : MonoBehaviour
 	private GameControl mGameControlScript;
 	private LevelBuilder	mLevelBuilderScript;
 	private LAudioPool	mAudioPool;
+	private bool mBroken;
 	
 	// Startup
 	public void Start()
@@ -38,9 +39,10 @@ public class AncientBolder : MonoBehaviour
 	public void CheckImpact(Vector3 refPoint, float radius)
 	{
 		// Links are checked with a huge radius so they always break; a link that points back here
-		// would recurse, since this object is still live until the end of the frame.
-		if((mTransform.position - refPoint).magnitude < radius)
+		// is skipped, since this object is marked broken before its links are checked.
+		if(!mBroken && (mTransform.position - refPoint).magnitude < radius)
 		{
+			mBroken = true;
 			// Blow up linked rocks
 			foreach(sAncientBolder i in aLink)
 			{
