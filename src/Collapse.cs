@@ -118,7 +118,7 @@ public class Collapse : MonoBehaviour
 					float lTime = (mTime - aMover[i].triggerTime)/aMover[i].moveDuration;
 					
 					// handle start audio (inside a motion state loop might skip the start state)
-					if(aMover[i].mode == eMoverMode.kStart)
+					if((aMover[i].mode == eMoverMode.kStart) && (lTime > 0))
 					{
 						if(aMover[i].startSound) mAudioPool.Play(mCLIPID_blockerStart,1,-0.5f,aMover[i].transform.position);
 						
