@@ -56,7 +56,10 @@ public class DebriefingCam : MonoBehaviour {
 			mCam.targetTexture = mRenderTex;
 			mCam.Render();
 			if (mGlobalDataScript.aPostBloom) {
-				mBloom.OnRenderImage(mRenderTex, mRenderTex);
+				RenderTexture tBloomRT = RenderTexture.GetTemporary(mScreenWidth, mScreenHeight, 16);
+				mBloom.OnRenderImage(mRenderTex, tBloomRT);
+				RenderTexture.ReleaseTemporary(mRenderTex);
+				mRenderTex = tBloomRT;
 			}
 			RenderTexture.active = tTempRT;
 			
