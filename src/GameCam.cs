@@ -121,7 +121,10 @@ public class GameCam : MonoBehaviour
 
         if (mGlobalDataScript.aPostBloom)
         {
-          mBloom.OnRenderImage(texture, texture);
+          var bloomTexture = RenderTexture.GetTemporary(mScreenWidth, mScreenHeight, 0);
+          mBloom.OnRenderImage(texture, bloomTexture);
+          Graphics.Blit(bloomTexture, texture);
+          RenderTexture.ReleaseTemporary(bloomTexture);
           // Bloom adds light, so the final tint is scaled down to 0.7 to make up for it.
           globalBrightness = 0.7f;
         }
