@@ -82,9 +82,12 @@ public class GameOverCam : MonoBehaviour
 			// apply & render postprocessing effects... 
 			if (mGlobalDataScript.aPostBloom)
 			{
-				// Bloom is invoked by hand on the same texture for both source and destination,
+				// Bloom is invoked by hand into a second temporary texture and copied back,
 				// because the camera and its effect components are disabled in Start.
-				mBloom.OnRenderImage(mRenderTex,mRenderTex);	
+				RenderTexture bloomTex = RenderTexture.GetTemporary(mScreenWidth,mScreenHeight,16);
+				mBloom.OnRenderImage(mRenderTex,bloomTex);	
+				Graphics.Blit(bloomTex, mRenderTex);
+				RenderTexture.ReleaseTemporary(bloomTex);
 			}
 			
 			// reset active texture (last thing to do after Render call)
