@@ -23,6 +23,7 @@ public class GasPlant : MonoBehaviour {
 	private const float cShipRadius = 0.6f;
 	//
 	private bool mExplosionTriggered;
+	private bool mExploded;
 	private float mDelayTime;
 	private float mSeed;
 	private Vector3 mOrigPos;
@@ -56,7 +57,7 @@ public class GasPlant : MonoBehaviour {
 	
 	// Update is called once per frame
 	public void FixedUpdate () {
-		if (mExplosionTriggered) {
+		if (mExplosionTriggered && !mExploded) {
 			Vector3 pos = mTransform.position;
 			Vector3 targetPos = mShipControlScript.GetShipPosition();
 			Vector3 relPos = targetPos - pos;
@@ -124,7 +125,8 @@ public class GasPlant : MonoBehaviour {
 					}
 				}
 				// Destroy is deferred to the end of the frame, so the statistic below still runs;
-				// the delay keeps dropping below zero after this.
+				// no further fixed steps run the blast after this.
+				mExploded = true;
 				Destroy(gameObject);
 				mGlobalDataScript.aDifficultyData[(int)mGlobalDataScript.aDifficultyLevel].statGasPlantsDestroyed++;
 			}
