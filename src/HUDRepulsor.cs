@@ -47,8 +47,8 @@ public class HUDRepulsor : MonoBehaviour
 			float TargetAmount = mShieldScript.GetShieldPower();
 			
 			// SMOOTHING
-			if(mAmount < TargetAmount) mAmount += 0.1f;
-			if(mAmount > TargetAmount) mAmount -= 0.03f;
+			if(mAmount < TargetAmount) mAmount = Mathf.Min(mAmount + 0.1f, TargetAmount);
+			if(mAmount > TargetAmount) mAmount = Mathf.Max(mAmount - 0.03f, TargetAmount);
 			mAmount = Mathf.Clamp01(mAmount);
 		}
 		else mGlobalDelay -= Time.fixedDeltaTime;
