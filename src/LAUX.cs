@@ -161,9 +161,9 @@ public class LAUX
 	public static void ReplaceGameObject(GameObject oldObj, GameObject newObj)
 	{
 		//Spawn the target prefab
-		UnityEngine.Object.Instantiate(oldObj, newObj.transform.position, newObj.transform.rotation);
+		GameObject spawnedObj = UnityEngine.Object.Instantiate(newObj, oldObj.transform.position, oldObj.transform.rotation) as GameObject;
 		//Adjust scale
-		newObj.transform.localScale = oldObj.transform.localScale;
+		spawnedObj.transform.localScale = oldObj.transform.localScale;
 		//Remove the active object
 		UnityEngine.Object.Destroy(oldObj);
 
