@@ -215,22 +215,20 @@ public class LAudioPool : MonoBehaviour
   {
     // While muted, queued delays do not count down, so delayed sounds wait rather than fire later
     // all at once.
-    if (mGlobalVolume <= 0f)
+    if (mGlobalVolume > 0f)
     {
-      return;
-    }
-
-    // Walks backwards because started entries are removed while iterating.
-    for (int i = mPlayQueue.Count - 1; i >= 0; i--)
-    {
-      if (mPlayQueue[i].delay <= 0f)
+      // Walks backwards because started entries are removed while iterating.
+      for (int i = mPlayQueue.Count - 1; i >= 0; i--)
       {
-        Play (mPlayQueue[i].clipID, mPlayQueue[i].volume, mPlayQueue[i].pitchShift, mPlayQueue[i].panShift, mPlayQueue[i].pos);
-        mPlayQueue.RemoveAt (i);
-      }
-      else
-      {
-        mPlayQueue[i].delay -= Time.fixedDeltaTime;
+        if (mPlayQueue[i].delay <= 0f)
+        {
+          Play (mPlayQueue[i].clipID, mPlayQueue[i].volume, mPlayQueue[i].pitchShift, mPlayQueue[i].panShift, mPlayQueue[i].pos);
+          mPlayQueue.RemoveAt (i);
+        }
+        else
+        {
+          mPlayQueue[i].delay -= Time.fixedDeltaTime;
+        }
       }
     }
 
