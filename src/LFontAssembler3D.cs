@@ -57,7 +57,7 @@ public class LFontAssembler3D
 			{
 				totalPos 	+= mSpaceWidth;
 			}
-			else if ( mCharObjs[c] != null )
+			else if ( c < mCharObjs.Length && mCharObjs[c] != null )
 			{
 				var obj 	= Object.Instantiate( mCharObjs[c] ) as GameObject;
 				var trans 	= obj.transform;
