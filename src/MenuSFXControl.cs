@@ -158,7 +158,7 @@ public class MenuSFXControl : MonoBehaviour
 		buttonSound = GameObject.Find("SFX_TeleSeqInit");
 		// Keeps this sound alive across scene loads, so the sequence can still be heard while the
 		// next scene loads.
-		DontDestroyOnLoad(buttonSound);
+		if (buttonSound != null) DontDestroyOnLoad(buttonSound);
 		if (buttonSound != null)
 		{
 			mTeleSeqInit = buttonSound.GetComponent<AudioSource>();
