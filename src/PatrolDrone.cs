@@ -160,6 +160,10 @@ public class PatrolDrone : MonoBehaviour {
 				mNormShipDistanceInv = 0.0F;
 				mAudioPool.StopByClipPlayID(mCLIPID_patrolDroneDamage.clipPlayID);
 			}
+			if (!mTriggered) {
+				mNormShipDistanceInv = 0.0F;
+				mAudioPool.StopByClipPlayID(mCLIPID_patrolDroneDamage.clipPlayID);
+			}
 			
 			mCLIPID_patrolDroneEngine.clipPlayID = mAudioPool.Play(mCLIPID_patrolDroneEngine, 1.0F, Math.Min(speed*0.6F + 0.7F, 1.3F), mTransform.position);
 		}
