@@ -89,6 +89,7 @@ public class Spore : MonoBehaviour
                     // Only the ball child is destroyed; this component stays alive and all further
                     // work is skipped through the mSporeObj null check.
                     Destroy(mSporeObj);
+                    mSporeObj = null;
                 }
                 else
                 {
