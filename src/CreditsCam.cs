@@ -53,7 +53,13 @@ public class CreditsCam : MonoBehaviour
 
 			// Bloom
 
-			if(mGlobalDataScript.aPostBloom)	{ mBloom.OnRenderImage(mRenderTex, mRenderTex); }
+			if(mGlobalDataScript.aPostBloom)
+			{
+				RenderTexture	bloomTex			= RenderTexture.GetTemporary(mScreenWidth, mScreenHeight, 16);
+				mBloom.OnRenderImage(mRenderTex, bloomTex);
+				Graphics.Blit(bloomTex, mRenderTex);
+				RenderTexture.ReleaseTemporary(bloomTex);
+			}
 
 			// Restore
 			RenderTexture.active				= temp;

@@ -63,7 +63,12 @@ public class MainMenuCam : MonoBehaviour
 			mCam.Render();
 					
 			if(mGlobalDataScript.aPostBloom == true)
-				mBloom.OnRenderImage(mRenderTex, mRenderTex);
+			{
+				RenderTexture pBloomRT = RenderTexture.GetTemporary(mScreenWidth, mScreenHeight, 16);
+				mBloom.OnRenderImage(mRenderTex, pBloomRT);
+				Graphics.Blit(pBloomRT, mRenderTex);
+				RenderTexture.ReleaseTemporary(pBloomRT);
+			}
 			
 		    RenderTexture.active = pOldRT;
 			
