@@ -203,8 +203,9 @@ public class ProximityMine : MonoBehaviour {
 				// stats
 				mGlobalDataScript.aDifficultyData[(int)mGlobalDataScript.aDifficultyLevel].statProximityMinesDestroyed ++;
 				
-				// destroy mine
+				// destroy mine; Destroy waits for the end of the frame, so a second step in it must not explode again
 				Destroy(gameObject);
+				enabled = false;
 			}
 			else
 			{
