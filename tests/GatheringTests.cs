@@ -184,6 +184,10 @@ public class GatheringTests
 		OpenLevel(1, level =>
 		{
 			rock = Node<Bolder>(level.transform, "Bolder", new Vector3(-1.5f, 0f, 0f));
+			// Two ancient boulders side by side within reach, the first linked to the second.
+			AncientBolder linked = Node<AncientBolder>(level.transform, "AncientBolder", new Vector3(0f, 1.2f, 0f));
+			Node<AncientBolder>(level.transform, "AncientBolder", new Vector3(0f, 1.2f, 0f)).aLink = new[] { new AncientBolder.sAncientBolder { ancientBolder = linked } };
+			linked.aLink = new AncientBolder.sAncientBolder[0];
 			// Beyond the mine's own trigger radius of 2, within the burst's reach.
 			mine = Node<LimpetMine>(level.transform, "LimpetMine", new Vector3(2.6f, 0f, 0f));
 			Node(mine.transform, "LimpetMineGeo", mine.transform.position);
@@ -206,6 +210,8 @@ public class GatheringTests
 		Play.Steps(20);
 		Assert.True(rock == null);
 		Assert.True(mine != null);
+		// Each breaks once, the linked one too.
+		Assert.Equal(2, Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == "AncientBolderSmokePT(Clone)").Length);
 
 		// The mine, set off by the burst, flies at the ship and blows up.
 		Play.Steps(60);

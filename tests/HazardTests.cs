@@ -28,7 +28,7 @@ public class HazardTests : IDisposable
 	}
 
 	[Fact]
-	public void LimpetMineExplodesOnceInAFrameOfTwoSteps()
+	public void MinesAndPlantsExplodeOnceInAFrameOfSeveralSteps()
 	{
 		// A mine that stays put, 1.9 from the ship, with frames of 1/30 s as the start runs them: every other
 		// frame holds two fixed steps, and the fuse runs out on the first of two.
@@ -41,6 +41,19 @@ public class HazardTests : IDisposable
 		EngineHost.FrameTime = 1f / 30f;
 		EngineHost.Run(5f);
 		Assert.Equal(1, Play.Find<GameControl>("GameControl").GetGoalState()[(int)LevelData.eGoal.kMine]);
+
+		// A gas plant, a spore and a proximity mine at the ship, in frames of five steps.
+		Open(kEasy, level => Play.Place("GasPlant", level.transform, Vector3.zero, typeof(GasPlant)));
+		Assert.Equal(1, Blasts("GasPlantExploPT"));
+		Open(kEasy, level =>
+		{
+			Transform plant = Play.Place("Spore", level.transform, Vector3.zero).transform;
+			Play.Place("SporePlantBall", plant, Vector3.zero);
+			plant.gameObject.AddComponent<Spore>();
+		});
+		Assert.Equal(1, Blasts("SporeExploPT"));
+		Open(kEasy, level => Proximity(level.transform, new Vector3(0f, -0.3f, 0f)));
+		Assert.Equal(1, Blasts("ProximityMineExploPT"));
 	}
 
 	[Fact]
@@ -412,6 +425,14 @@ public class HazardTests : IDisposable
 			}
 		}
 		return 0f;
+	}
+
+	/// Three seconds in frames of 0.1 s, five fixed steps each: the copies made of the particle prefab named.
+	static int Blasts(string prefab)
+	{
+		EngineHost.FrameTime = 0.1f;
+		EngineHost.Run(3f);
+		return Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == prefab + "(Clone)").Length;
 	}
 
 	static float LossOf(ShipControl ship, Action hit)
