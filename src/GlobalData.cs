@@ -87,7 +87,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
         this.aEvents = new bool[0x12];
         this.ClearEventFlags();
         this.LoadData();
-        this.mScoreFactor = Defines.difficultyScoreFactor[(int) (int) this.aDifficultyLevel];
+        this.mScoreFactor = Defines.difficultyScoreFactor[(int) this.aDifficultyLevel];
         this.mDataTrackerScript = UnityEngine.GameObject.Find("DataTracker").GetComponent("DataTracker") as DataTracker;
     }
 
@@ -124,7 +124,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
         {
             for (int num3 = 0; num3 < Defines.numArtifactFragments; num3++)
             {
-                if (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[num2].fragments[num3])
+                if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[num2].fragments[num3])
                 {
                     num++;
                 }
@@ -528,38 +528,38 @@ public class GlobalData : UnityEngine.MonoBehaviour
             {
                 for (int j = 0; j < Defines.numArtifactFragments; j++)
                 {
-                    bool flag = this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[j];
+                    bool flag = this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j];
                     if (artifacts[i].fragments[j])
                     {
-                        this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[j] = true;
+                        this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j] = true;
                         if (!flag)
                         {
                             bool flag2 = false;
                             switch (i)
                             {
                                 case 0:
-                                    if (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[0] && this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[1])
+                                    if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1])
                                     {
                                         flag2 = true;
                                     }
                                     break;
 
                                 case 1:
-                                    if (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[2]))
+                                    if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]))
                                     {
                                         flag2 = true;
                                     }
                                     break;
 
                                 case 2:
-                                    if (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[2]))
+                                    if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]))
                                     {
                                         flag2 = true;
                                     }
                                     break;
 
                                 case 3:
-                                    if (this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[0] && ((this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[2]) && this.aDifficultyData[(int) (int) this.aDifficultyLevel].artifacts[i].fragments[3]))
+                                    if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && ((this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]) && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[3]))
                                     {
                                         flag2 = true;
                                     }
@@ -595,12 +595,12 @@ public class GlobalData : UnityEngine.MonoBehaviour
         this.aDamageTaken = damageTaken;
         if (levelSuccessful)
         {
-            this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].oldHighscore = this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
+            this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].oldHighscore = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
             int val = this.ComputeHighscore(goalState, damageTaken);
-            int highscore = this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
+            int highscore = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
             if (val > highscore)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].highscore = val;
+                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore = val;
                 int num4 = (int) this.aDifficultyLevel + 1;
                 if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)))
                 {
@@ -623,19 +623,19 @@ public class GlobalData : UnityEngine.MonoBehaviour
                     this.aEvents[0] = true;
                 }
             }
-            int num5 = this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken;
+            int num5 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken;
             if (damageTaken < num5)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken = damageTaken;
+                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken = damageTaken;
                 if (damageTaken == 0)
                 {
                     this.aEvents[5] = true;
                 }
             }
-            int num6 = this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].playTime;
+            int num6 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime;
             if (playTime < num6)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].playTime = playTime;
+                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime = playTime;
                 if ((num6 > Defines.recordTime[this.aLevelID]) && (playTime <= Defines.recordTime[this.aLevelID]))
                 {
                     this.aEvents[6] = true;
@@ -645,10 +645,10 @@ public class GlobalData : UnityEngine.MonoBehaviour
                     this.aEvents[7] = true;
                 }
             }
-            int num7 = this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected;
+            int num7 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected;
             if (this.aRelics > num7)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected = this.aRelics;
+                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected = this.aRelics;
                 if (this.aRelics == Defines.numRelics[this.aLevelID])
                 {
                     this.aEvents[11] = true;
@@ -656,13 +656,13 @@ public class GlobalData : UnityEngine.MonoBehaviour
             }
             if (this.aMasterFossils > 0)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].masterFossils[this.aLevelID] = this.aMasterFossils;
+                this.aDifficultyData[(int) this.aDifficultyLevel].masterFossils[this.aLevelID] = this.aMasterFossils;
             }
-            int num8 = this.aDifficultyData[(int) (int) this.aDifficultyLevel].highestLevelSolved;
+            int num8 = this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved;
             int num9 = Math.Max(Math.Max(this.aDifficultyData[0].highestLevelSolved, this.aDifficultyData[1].highestLevelSolved), this.aDifficultyData[2].highestLevelSolved);
             if (this.aLevelID > num8)
             {
-                this.aDifficultyData[(int) (int) this.aDifficultyLevel].highestLevelSolved = this.aLevelID;
+                this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved = this.aLevelID;
                 if (this.aLevelID == (Defines.numTrainingLevel - 1))
                 {
                     this.aEvents[13] = true;
@@ -700,16 +700,16 @@ public class GlobalData : UnityEngine.MonoBehaviour
         }
         if (levelSuccessful)
         {
-            this.aDifficultyData[(int) (int) this.aDifficultyLevel].statMissionsWon++;
-            this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].missionsWon++;
+            this.aDifficultyData[(int) this.aDifficultyLevel].statMissionsWon++;
+            this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].missionsWon++;
         }
         else
         {
-            this.aDifficultyData[(int) (int) this.aDifficultyLevel].statMissionsLost++;
-            this.aDifficultyData[(int) (int) this.aDifficultyLevel].levelData[this.aLevelID].missionsLost++;
+            this.aDifficultyData[(int) this.aDifficultyLevel].statMissionsLost++;
+            this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].missionsLost++;
         }
-        this.aDifficultyData[(int) (int) this.aDifficultyLevel].statTotalPlaytime += playTime;
-        this.aDifficultyData[(int) (int) this.aDifficultyLevel].statTotalTravelDistance += travelDistance;
+        this.aDifficultyData[(int) this.aDifficultyLevel].statTotalPlaytime += playTime;
+        this.aDifficultyData[(int) this.aDifficultyLevel].statTotalTravelDistance += travelDistance;
         this.SaveData();
         this.mDataTrackerScript.AppendLevelTracking(this);
     }
