@@ -226,9 +226,9 @@ public class EventHUD : MonoBehaviour
 					
 					if(mTargetScene == eTargetScene.kScore)
 					{
-						// Any of events 14, 15 or 16 redirects a normal continue to the Finished
+						// Any mode completed redirects a normal continue to the Finished
 						// scene instead of Score.
-						if(mGlobalDataScript.aEvents[14] == true || mGlobalDataScript.aEvents[15] == true || mGlobalDataScript.aEvents[16] == true)
+						if(mGlobalDataScript.aEvents[(int)GlobalData.eEvents.kEasyModeCompleted] == true || mGlobalDataScript.aEvents[(int)GlobalData.eEvents.kNormalModeCompleted] == true || mGlobalDataScript.aEvents[(int)GlobalData.eEvents.kHardModeCompleted] == true)
 							mTargetScene	= eTargetScene.kFinished;
 					}
 					

@@ -84,7 +84,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
         {
             this.aArtifacts.Add(new sArtifact());
         }
-        this.aEvents = new bool[0x12];
+        this.aEvents = new bool[(int) eEvents.kLast];
         this.ClearEventFlags();
         this.LoadData();
         this.mScoreFactor = Defines.difficultyScoreFactor[(int) this.aDifficultyLevel];
@@ -567,11 +567,11 @@ public class GlobalData : UnityEngine.MonoBehaviour
                             }
                             if (flag2)
                             {
-                                this.aEvents[10] = true;
+                                this.aEvents[(int) eEvents.kArtifactCompleted] = true;
                             }
                             else
                             {
-                                this.aEvents[9] = true;
+                                this.aEvents[(int) eEvents.kNewArtifactFound] = true;
                             }
                         }
                     }
@@ -579,18 +579,18 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 }
             }
         }
-        this.aRegionsExplored = goalState[0];
-        this.aTDrones = goalState[0x10];
-        this.aKoronite = goalState[1];
-        this.aActivator = goalState[5];
-        this.aLimpetMines = goalState[7];
-        this.aProximityMines = goalState[8];
-        this.aScanner = goalState[9];
-        this.aFossils = goalState[10];
-        this.aMasterFossils = goalState[11];
-        this.aArtifactFragments = goalState[12];
-        this.aAncientDoors = goalState[13];
-        this.aRelics = goalState[20];
+        this.aRegionsExplored = goalState[(int) LevelData.eGoal.kExploreRegion];
+        this.aTDrones = goalState[(int) LevelData.eGoal.kTDrone];
+        this.aKoronite = goalState[(int) LevelData.eGoal.kKoronite];
+        this.aActivator = goalState[(int) LevelData.eGoal.kActivator];
+        this.aLimpetMines = goalState[(int) LevelData.eGoal.kLimpetMine];
+        this.aProximityMines = goalState[(int) LevelData.eGoal.kProximityMine];
+        this.aScanner = goalState[(int) LevelData.eGoal.kScanner];
+        this.aFossils = goalState[(int) LevelData.eGoal.kFossil];
+        this.aMasterFossils = goalState[(int) LevelData.eGoal.kMasterFossil];
+        this.aArtifactFragments = goalState[(int) LevelData.eGoal.kArtifact];
+        this.aAncientDoors = goalState[(int) LevelData.eGoal.kAncientDoor];
+        this.aRelics = goalState[(int) LevelData.eGoal.kRelic];
         this.aLevelSuccessful = levelSuccessful;
         this.aDamageTaken = damageTaken;
         if (levelSuccessful)
@@ -604,23 +604,23 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 int num4 = (int) this.aDifficultyLevel + 1;
                 if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)))
                 {
-                    this.aEvents[4] = true;
+                    this.aEvents[(int) eEvents.kPlatinTrophy] = true;
                 }
                 else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * num4)))
                 {
-                    this.aEvents[3] = true;
+                    this.aEvents[(int) eEvents.kGoldTrophy] = true;
                 }
                 else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * num4)))
                 {
-                    this.aEvents[2] = true;
+                    this.aEvents[(int) eEvents.kSilverTrophy] = true;
                 }
                 else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * num4)))
                 {
-                    this.aEvents[1] = true;
+                    this.aEvents[(int) eEvents.kBronzeTrophy] = true;
                 }
                 else if (highscore > 0)
                 {
-                    this.aEvents[0] = true;
+                    this.aEvents[(int) eEvents.kNewHighscore] = true;
                 }
             }
             int num5 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken;
@@ -629,7 +629,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken = damageTaken;
                 if (damageTaken == 0)
                 {
-                    this.aEvents[5] = true;
+                    this.aEvents[(int) eEvents.kPerfectNavigation] = true;
                 }
             }
             int num6 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime;
@@ -638,11 +638,11 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime = playTime;
                 if ((num6 > Defines.recordTime[this.aLevelID]) && (playTime <= Defines.recordTime[this.aLevelID]))
                 {
-                    this.aEvents[6] = true;
+                    this.aEvents[(int) eEvents.kTimeTrophy] = true;
                 }
-                else if (num6 < 0x7fffffff)
+                else if (num6 < int.MaxValue)
                 {
-                    this.aEvents[7] = true;
+                    this.aEvents[(int) eEvents.kNewTimeRecord] = true;
                 }
             }
             int num7 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected;
@@ -651,7 +651,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected = this.aRelics;
                 if (this.aRelics == Defines.numRelics[this.aLevelID])
                 {
-                    this.aEvents[11] = true;
+                    this.aEvents[(int) eEvents.kAllRelicsFound] = true;
                 }
             }
             if (this.aMasterFossils > 0)
@@ -665,23 +665,23 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved = this.aLevelID;
                 if (this.aLevelID == (Defines.numTrainingLevel - 1))
                 {
-                    this.aEvents[13] = true;
+                    this.aEvents[(int) eEvents.kTrainingCompleted] = true;
                 }
                 if (this.aLevelID == (Defines.numLevel - 1))
                 {
                     switch (this.aDifficultyLevel)
                     {
                         case eDifficulty.kEasy:
-                            this.aEvents[14] = true;
+                            this.aEvents[(int) eEvents.kEasyModeCompleted] = true;
                             break;
 
                         case eDifficulty.kNormal:
-                            this.aEvents[15] = true;
-                            this.aEvents[0x11] = true;
+                            this.aEvents[(int) eEvents.kNormalModeCompleted] = true;
+                            this.aEvents[(int) eEvents.kHardModeUnlocked] = true;
                             break;
 
                         case eDifficulty.kHard:
-                            this.aEvents[0x10] = true;
+                            this.aEvents[(int) eEvents.kHardModeCompleted] = true;
                             break;
                     }
                 }
@@ -689,13 +689,13 @@ public class GlobalData : UnityEngine.MonoBehaviour
                 {
                     if ((Defines.narulApocalypticPages[this.aLevelID] > Defines.narulApocalypticPages[this.aLevelID - 1]) || (Defines.narulElderPages[this.aLevelID] > Defines.narulElderPages[this.aLevelID - 1]))
                     {
-                        this.aEvents[8] = true;
+                        this.aEvents[(int) eEvents.kNewNarulArchiveEntry] = true;
                     }
                 }
             }
             if ((this.aLevelID > num9) && (((this.aLevelID > 0) && (Defines.jukeboxTracksLevel[this.aLevelID] > Defines.jukeboxTracksLevel[this.aLevelID - 1])) || ((this.aLevelID == 0) && (Defines.jukeboxTracksLevel[0] > 0))))
             {
-                this.aEvents[12] = true;
+                this.aEvents[(int) eEvents.kJukeboxTrackUnlocked] = true;
             }
         }
         if (levelSuccessful)
@@ -809,7 +809,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
         public int relicsCollected;
         public int missionsWon;
         public int missionsLost;
-        public int playTime = 0x7fffffff;
-        public int damageTaken = 0x7fffffff;
+        public int playTime = int.MaxValue;
+        public int damageTaken = int.MaxValue;
     }
 }
