@@ -101,36 +101,36 @@ public class GlobalData : UnityEngine.MonoBehaviour
 
     private int ComputeHighscore(int[] goalState, int damageTaken)
     {
-        int num = Math.Max((this.mLevelData.mLevelArray[this.aLevelID].maxDamage - this.aDamageTaken), 0);
-        int num2 = this.aLimpetMines + this.aProximityMines;
-        int num3 = this.aFossils + this.aMasterFossils;
-        int num4 = 0;
-        num4 += (num * Defines.scoreNavigationMastery) * this.mScoreFactor;
-        num4 += (this.aTDrones * Defines.scoreTDrone) * this.mScoreFactor;
-        num4 += (this.aKoronite * Defines.scoreKoronite) * this.mScoreFactor;
-        num4 += (num2 * Defines.scoreMine) * this.mScoreFactor;
-        num4 += (num3 * Defines.scoreFossil) * this.mScoreFactor;
-        num4 += (this.aScanner * Defines.scoreScanner) * this.mScoreFactor;
-        num4 += (this.aActivator * Defines.scoreActivator) * this.mScoreFactor;
-        num4 += (this.aArtifactFragments * Defines.scoreArtifactFragment) * this.mScoreFactor;
-        num4 += (this.aAncientDoors * Defines.scoreAncientDoor) * this.mScoreFactor;
-        return (num4 + (this.aRelics * Defines.scoreRelic) * this.mScoreFactor);
+        int navigationMastery = Math.Max((this.mLevelData.mLevelArray[this.aLevelID].maxDamage - this.aDamageTaken), 0);
+        int mines = this.aLimpetMines + this.aProximityMines;
+        int fossils = this.aFossils + this.aMasterFossils;
+        int score = 0;
+        score += (navigationMastery * Defines.scoreNavigationMastery) * this.mScoreFactor;
+        score += (this.aTDrones * Defines.scoreTDrone) * this.mScoreFactor;
+        score += (this.aKoronite * Defines.scoreKoronite) * this.mScoreFactor;
+        score += (mines * Defines.scoreMine) * this.mScoreFactor;
+        score += (fossils * Defines.scoreFossil) * this.mScoreFactor;
+        score += (this.aScanner * Defines.scoreScanner) * this.mScoreFactor;
+        score += (this.aActivator * Defines.scoreActivator) * this.mScoreFactor;
+        score += (this.aArtifactFragments * Defines.scoreArtifactFragment) * this.mScoreFactor;
+        score += (this.aAncientDoors * Defines.scoreAncientDoor) * this.mScoreFactor;
+        return (score + (this.aRelics * Defines.scoreRelic) * this.mScoreFactor);
     }
 
     public int NumArtifacts()
     {
-        int num = 0;
-        for (int num2 = 0; num2 < Defines.numArtifacts; num2++)
+        int count = 0;
+        for (int i = 0; i < Defines.numArtifacts; i++)
         {
-            for (int num3 = 0; num3 < Defines.numArtifactFragments; num3++)
+            for (int j = 0; j < Defines.numArtifactFragments; j++)
             {
-                if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[num2].fragments[num3])
+                if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j])
                 {
-                    num++;
+                    count++;
                 }
             }
         }
-        return num;
+        return count;
     }
 
     private void LoadData()
@@ -528,44 +528,44 @@ public class GlobalData : UnityEngine.MonoBehaviour
             {
                 for (int j = 0; j < Defines.numArtifactFragments; j++)
                 {
-                    bool flag = this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j];
+                    bool hadFragment = this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j];
                     if (artifacts[i].fragments[j])
                     {
                         this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[j] = true;
-                        if (!flag)
+                        if (!hadFragment)
                         {
-                            bool flag2 = false;
+                            bool artifactCompleted = false;
                             switch (i)
                             {
                                 case 0:
                                     if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1])
                                     {
-                                        flag2 = true;
+                                        artifactCompleted = true;
                                     }
                                     break;
 
                                 case 1:
                                     if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]))
                                     {
-                                        flag2 = true;
+                                        artifactCompleted = true;
                                     }
                                     break;
 
                                 case 2:
                                     if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]))
                                     {
-                                        flag2 = true;
+                                        artifactCompleted = true;
                                     }
                                     break;
 
                                 case 3:
                                     if (this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[0] && ((this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[1] && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[2]) && this.aDifficultyData[(int) this.aDifficultyLevel].artifacts[i].fragments[3]))
                                     {
-                                        flag2 = true;
+                                        artifactCompleted = true;
                                     }
                                     break;
                             }
-                            if (flag2)
+                            if (artifactCompleted)
                             {
                                 this.aEvents[(int) eEvents.kArtifactCompleted] = true;
                             }
@@ -596,25 +596,25 @@ public class GlobalData : UnityEngine.MonoBehaviour
         if (levelSuccessful)
         {
             this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].oldHighscore = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
-            int val = this.ComputeHighscore(goalState, damageTaken);
+            int score = this.ComputeHighscore(goalState, damageTaken);
             int highscore = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore;
-            if (val > highscore)
+            if (score > highscore)
             {
-                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore = val;
-                int num4 = (int) this.aDifficultyLevel + 1;
-                if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * num4)))
+                this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].highscore = score;
+                int trophyFactor = (int) this.aDifficultyLevel + 1;
+                if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * trophyFactor)) && (score >= (this.mLevelData.mLevelArray[this.aLevelID].scorePlatin * trophyFactor)))
                 {
                     this.aEvents[(int) eEvents.kPlatinTrophy] = true;
                 }
-                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * num4)))
+                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * trophyFactor)) && (score >= (this.mLevelData.mLevelArray[this.aLevelID].scoreGold * trophyFactor)))
                 {
                     this.aEvents[(int) eEvents.kGoldTrophy] = true;
                 }
-                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * num4)))
+                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * trophyFactor)) && (score >= (this.mLevelData.mLevelArray[this.aLevelID].scoreSilver * trophyFactor)))
                 {
                     this.aEvents[(int) eEvents.kSilverTrophy] = true;
                 }
-                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * num4)) && (val >= (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * num4)))
+                else if ((highscore < (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * trophyFactor)) && (score >= (this.mLevelData.mLevelArray[this.aLevelID].scoreBronze * trophyFactor)))
                 {
                     this.aEvents[(int) eEvents.kBronzeTrophy] = true;
                 }
@@ -623,8 +623,8 @@ public class GlobalData : UnityEngine.MonoBehaviour
                     this.aEvents[(int) eEvents.kNewHighscore] = true;
                 }
             }
-            int num5 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken;
-            if (damageTaken < num5)
+            int oldDamageTaken = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken;
+            if (damageTaken < oldDamageTaken)
             {
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].damageTaken = damageTaken;
                 if (damageTaken == 0)
@@ -632,21 +632,21 @@ public class GlobalData : UnityEngine.MonoBehaviour
                     this.aEvents[(int) eEvents.kPerfectNavigation] = true;
                 }
             }
-            int num6 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime;
-            if (playTime < num6)
+            int oldPlayTime = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime;
+            if (playTime < oldPlayTime)
             {
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].playTime = playTime;
-                if ((num6 > Defines.recordTime[this.aLevelID]) && (playTime <= Defines.recordTime[this.aLevelID]))
+                if ((oldPlayTime > Defines.recordTime[this.aLevelID]) && (playTime <= Defines.recordTime[this.aLevelID]))
                 {
                     this.aEvents[(int) eEvents.kTimeTrophy] = true;
                 }
-                else if (num6 < int.MaxValue)
+                else if (oldPlayTime < int.MaxValue)
                 {
                     this.aEvents[(int) eEvents.kNewTimeRecord] = true;
                 }
             }
-            int num7 = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected;
-            if (this.aRelics > num7)
+            int oldRelicsCollected = this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected;
+            if (this.aRelics > oldRelicsCollected)
             {
                 this.aDifficultyData[(int) this.aDifficultyLevel].levelData[this.aLevelID].relicsCollected = this.aRelics;
                 if (this.aRelics == Defines.numRelics[this.aLevelID])
@@ -658,9 +658,9 @@ public class GlobalData : UnityEngine.MonoBehaviour
             {
                 this.aDifficultyData[(int) this.aDifficultyLevel].masterFossils[this.aLevelID] = this.aMasterFossils;
             }
-            int num8 = this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved;
-            int num9 = Math.Max(Math.Max(this.aDifficultyData[0].highestLevelSolved, this.aDifficultyData[1].highestLevelSolved), this.aDifficultyData[2].highestLevelSolved);
-            if (this.aLevelID > num8)
+            int highestLevelSolved = this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved;
+            int highestLevelSolvedAny = Math.Max(Math.Max(this.aDifficultyData[0].highestLevelSolved, this.aDifficultyData[1].highestLevelSolved), this.aDifficultyData[2].highestLevelSolved);
+            if (this.aLevelID > highestLevelSolved)
             {
                 this.aDifficultyData[(int) this.aDifficultyLevel].highestLevelSolved = this.aLevelID;
                 if (this.aLevelID == (Defines.numTrainingLevel - 1))
@@ -693,7 +693,7 @@ public class GlobalData : UnityEngine.MonoBehaviour
                     }
                 }
             }
-            if ((this.aLevelID > num9) && (((this.aLevelID > 0) && (Defines.jukeboxTracksLevel[this.aLevelID] > Defines.jukeboxTracksLevel[this.aLevelID - 1])) || ((this.aLevelID == 0) && (Defines.jukeboxTracksLevel[0] > 0))))
+            if ((this.aLevelID > highestLevelSolvedAny) && (((this.aLevelID > 0) && (Defines.jukeboxTracksLevel[this.aLevelID] > Defines.jukeboxTracksLevel[this.aLevelID - 1])) || ((this.aLevelID == 0) && (Defines.jukeboxTracksLevel[0] > 0))))
             {
                 this.aEvents[(int) eEvents.kJukeboxTrackUnlocked] = true;
             }
