@@ -124,12 +124,12 @@ public class GameHUD : MonoBehaviour {
         mMusicControlScript.GetInfo(out tracksLoaded, out totalTracks); 
 
         //voice
-        int totalVoiceClips, playingVoiceClips;
-        mVoiceControlScript.GetInfo(out playingVoiceClips, out totalVoiceClips); 
+        int totalVoiceClips, loadedVoiceClips;
+        mVoiceControlScript.GetInfo(out loadedVoiceClips, out totalVoiceClips); 
 
         //env sound
-        int totalEnvClips = 0, playingEnvClips = 0;
-        mEnvSoundControlScript.GetInfo(out playingEnvClips, out totalEnvClips);   
+        int totalEnvClips = 0, loadedEnvClips = 0;
+        mEnvSoundControlScript.GetInfo(out loadedEnvClips, out totalEnvClips);   
 
         //sounds
         int playingSounds;
@@ -147,8 +147,8 @@ public class GameHUD : MonoBehaviour {
           "\nFPS: "+mFPS+" ("+Application.targetFrameRate+")"+
           "\nRes: "+Screen.width+"x"+Screen.height+
           "\nTracks: "+tracksLoaded+"/"+totalTracks+" ("+mMusicControlScript.GetTrackName()+")"+
-          "\nVoice: "+playingVoiceClips+"/"+totalVoiceClips+" ("+mVoiceControlScript.GetClipName()+")"+
-          "\nENV: "+playingEnvClips+"/"+totalEnvClips+" ("+mEnvSoundControlScript.GetClipName()+")"+
+          "\nVoice: "+loadedVoiceClips+"/"+totalVoiceClips+" ("+mVoiceControlScript.GetClipName()+")"+
+          "\nENV: "+loadedEnvClips+"/"+totalEnvClips+" ("+mEnvSoundControlScript.GetClipName()+")"+
           "\nSFX: "+playingSounds+"/"+totalSounds+""+
           "\nSFX Clips: "+numClips+
           "\nAcc Vox: "+voxLocal+"/"+voxLocalMax+" ("+queue+")"+
