@@ -156,11 +156,11 @@ public class MenuSFXControl : MonoBehaviour
 		}		
 
 		buttonSound = GameObject.Find("SFX_TeleSeqInit");
-		// Keeps this sound alive across scene loads, so the sequence can still be heard while the
-		// next scene loads.
-		if (buttonSound != null) DontDestroyOnLoad(buttonSound);
 		if (buttonSound != null)
 		{
+			// Keeps this sound alive across scene loads, so the sequence can still be heard while the
+			// next scene loads.
+			DontDestroyOnLoad(buttonSound);
 			mTeleSeqInit = buttonSound.GetComponent<AudioSource>();
 		}		
 
