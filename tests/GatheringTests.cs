@@ -211,7 +211,7 @@ public class GatheringTests
 		Assert.True(rock == null);
 		Assert.True(mine != null);
 		// Each breaks once, the linked one too.
-		Assert.Equal(2, Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == "AncientBolderSmokePT(Clone)").Length);
+		Assert.Equal(2, Play.Copies("AncientBolderSmokePT"));
 
 		// The mine, set off by the burst, flies at the ship and blows up.
 		Play.Steps(60);

@@ -432,7 +432,7 @@ public class HazardTests : IDisposable
 	{
 		EngineHost.FrameTime = 0.1f;
 		EngineHost.Run(3f);
-		return Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == prefab + "(Clone)").Length;
+		return Play.Copies(prefab);
 	}
 
 	static float LossOf(ShipControl ship, Action hit)

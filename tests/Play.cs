@@ -115,6 +115,12 @@ static class Play
 		return go;
 	}
 
+	/// The copies made of the prefab named.
+	public static int Copies(string prefab)
+	{
+		return Array.FindAll((Transform[])UnityEngine.Object.FindObjectsOfType(typeof(Transform)), t => t.name == prefab + "(Clone)").Length;
+	}
+
 	public static T Find<T>(string objectName) where T : Component
 	{
 		return GameObject.Find(objectName).GetComponent<T>();
